@@ -1,0 +1,13 @@
+// Stands in for the host's Tab: one tab of a FormView with its content.
+using System.Windows.Controls;
+using BelneLia.EDR.Infrastructure.Controls;
+
+namespace BelneLia.EDR.Infrastructure
+{
+    public class Tab : TabItem
+    {
+        public UserControl TabContent { get; set; }
+
+        public TearOffItemsControl TabContentWithTearOff { get; set; }
+    }
+}
