@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DORLAZAInterfacesVB;
+using ATVInterfacesVB;
 using Microsoft.Practices.Unity;
 using System.Windows;
 using System.Windows.Controls;
