@@ -31,7 +31,14 @@ namespace BelneLia.EDR.Infrastructure
             {
                 if (_TabsInForm == null)
                 {
-                    _TabsInForm = _TabViewModels.Select(vm => new Tab { DataContext = vm }).ToList();
+                    // A loop, not a lambda: a cached lambda would put a Tab-typed field in the
+                    // class's closure type.
+                    var tabs = new List<Tab>();
+                    foreach (var tabViewModel in _TabViewModels)
+                    {
+                        tabs.Add(new Tab { DataContext = tabViewModel });
+                    }
+                    _TabsInForm = tabs;
                 }
                 return (IList<Tab>)_TabsInForm;
             }
