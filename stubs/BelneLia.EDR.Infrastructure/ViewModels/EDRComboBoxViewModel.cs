@@ -17,7 +17,7 @@ namespace BelneLia.EDR.Infrastructure.CommonViewModel
         /// The choices are the items of the service list named like the variable; the selection is
         /// the choice whose key the scalar holds.
         /// </summary>
-        public EDRComboBoxViewModel(IATVApp app, EDRPropertyBag bag) : base(app, bag)
+        protected EDRComboBoxViewModel(IATVApp app, EDRPropertyBag bag) : base(app, bag)
         {
             _Scalar = GetScalar();
             var list = (app.ATVService as IATVService).GetList(VariableName, app.Language);
