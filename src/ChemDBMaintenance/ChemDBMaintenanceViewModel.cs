@@ -23,7 +23,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
     using DatabaseManager;
     #endregion
 
-    public class ChemDBMaintenanceViewModel : NotifiableBase
+    public class ChemDBMaintenanceViewModel : Base.NotifiableBase
     {
         #region Declaration
 

@@ -14,7 +14,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
     /// Fits Y = c0 + c1*T + c2*T^2 + c3*T^3 + c4*T^4 to the xDat/yDat arrays of the UTILITIES app
     /// and writes fitted values to CalcDat.
     /// </summary>
-    public class CurveFittingViewModel : NotifiableBase
+    public class CurveFittingViewModel : Base.NotifiableBase
     {
         private readonly IATVApp mApp;
 

@@ -21,6 +21,7 @@ using BelneLia.EDR.Infrastructure.ErrorReporter;
 using BelneLia.EDR.Infrastructure.ErrorReporter.UserControls;
 using BelneLia.EDR.Infrastructure.Tools;
 using BelneLia.EDR.Resources;
+using Localization = BelneLia.EDR.Resources.Localization;
 using BelneLia.EDR.Utilities;
 using ATVInterfacesVB;
 using Microsoft.Win32;

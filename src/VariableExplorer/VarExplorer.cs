@@ -10,7 +10,7 @@ namespace BelneLia.EDR.Components.UtilityForms.VariableExplorer
     /// View model for the variable list window, holding the localised headers, the title and the
     /// form's property list.
     /// </summary>
-    public class VarExplorer : NotifiableBase
+    public class VarExplorer : Base.NotifiableBase
     {
         private IATVApp _App;
         private FormViewModelBase _Form;
