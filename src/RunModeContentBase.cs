@@ -12,7 +12,7 @@ using BelneLia.Visualisation.CommonShell;
 using ATVInterfacesVB;
 using Infragistics.Windows.Ribbon;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace BelneLia.EDR.Components.UtilityForms
 {

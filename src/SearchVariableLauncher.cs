@@ -6,7 +6,7 @@ using BelneLia.EDR.Infrastructure;
 using BelneLia.EDR.Resources;
 using BelneLia.Visualisation.Controls.Support.Wpf.Extensions;
 using Microsoft.Practices.Composite.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 
 
 namespace BelneLia.EDR.Components.UtilityForms

@@ -12,7 +12,7 @@ using BelneLia.EDR.Infrastructure;
 using ATVInterfacesVB;
 using System.Collections.Generic;
 using System.Windows;
-using Microsoft.Practices.Unity;
+using Unity;
 using FrmSearchCompDB_Base = BelneLia.EDR.Components.UtilityForms.SearchCompDBBase.FrmSearchCompDB;
 using CompoundList = BelneLia.EDR.Components.UtilityForms.SearchChemDB.ChemDB;
 using COMCompoundList = BelneLia.EDR.Components.UtilityForms.SearchCOMThermoDB.COMThermoDB;

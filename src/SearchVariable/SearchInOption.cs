@@ -2,7 +2,7 @@ using ATVInterfacesVB;
 using BelneLia.EDR.Components.UtilityForms.Base;
 using BelneLia.EDR.Infrastructure.BasicDataTypes;
 using BelneLia.EDR.Infrastructure.CommonViewModel;
-using Microsoft.Practices.Unity;
+using Unity;
 using BelneLia.EDR.Components.UtilityForms.SearchEnhancements;
 using System.Timers;
 

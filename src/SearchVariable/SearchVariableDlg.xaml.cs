@@ -4,7 +4,7 @@ using BelneLia.EDR.Infrastructure.BasicDataTypes;
 using BelneLia.EDR.Infrastructure.ErrorReporter;
 using BelneLia.EDR.Infrastructure.Events;
 using BelneLia.EDR.Infrastructure.Utilities;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

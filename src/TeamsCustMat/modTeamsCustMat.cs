@@ -1,6 +1,6 @@
 using ATVInterfacesVB;
 using ATVUtility;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Collections.Generic;
 using System.Linq;

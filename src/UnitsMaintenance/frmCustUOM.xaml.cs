@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using BelneLia.EDR.Infrastructure.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Practices.Composite.Events;
 using System.Windows.Controls;
 

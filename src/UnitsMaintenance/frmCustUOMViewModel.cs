@@ -13,7 +13,7 @@ using DatabaseManager;
 using BelneLia.EDR.Infrastructure.Events;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace BelneLia.EDR.Components.UtilityForms.UnitsMaintenance
 {
