@@ -91,6 +91,8 @@ namespace BelneLia.EDR.Components.UtilityForms.CustRecap
 
         private void cmdOK_Click(object sender, RoutedEventArgs e)
         {
+            CustRecapViewModel vm = this.DataContext as CustRecapViewModel;
+            if (vm != null) vm.OkCommand.Execute(null);
             OkClicked = true;
             this.Close();
         }

@@ -143,5 +143,49 @@ namespace BelneLia.EDR.Components.UtilityForms.UnitsMaintenance
                 e.Handled = true;
             }
         }
+
+        /// <summary>
+        /// The events below are answered by the view model's commands; the selection ones pass the
+        /// picked item, a default combo passes its set label (its Tag).
+        /// </summary>
+        private frmCustUOMViewModel ViewModel
+        {
+            get { return this.DataContext as frmCustUOMViewModel; }
+        }
+
+        private void cmbDefaultSet_DropDownOpened(object sender, EventArgs e)
+        {
+            ViewModel.cmbDefaultSet_DropDownOpenedCommand.Execute(null);
+        }
+
+        private void dblCategory_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ViewModel.dblCategory_SelectionChangedCommand.Execute(dblCategory.SelectedItem);
+        }
+
+        private void dbcDefault_DropDownClosed(object sender, EventArgs e)
+        {
+            ViewModel.dbcDefault_DropDownClosedCommand.Execute(((ComboBox)sender).Tag);
+        }
+
+        private void dbcCategory_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ViewModel.dbcCategory_SelectionChangedCommand.Execute(dbcCategory.SelectedItem);
+        }
+
+        private void dbcUnitLB_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ViewModel.dbcUnitLB_SelectionChangedCommand.Execute(dbcUnitLB.SelectedItem);
+        }
+
+        private void txtEqu_KeyUp(object sender, KeyEventArgs e)
+        {
+            ViewModel.txtEqu_KeyUpCommand.Execute(null);
+        }
+
+        private void txtDecimal_KeyUp(object sender, KeyEventArgs e)
+        {
+            ViewModel.txtDecimal_KeyUpCommand.Execute(null);
+        }
     }
 }
