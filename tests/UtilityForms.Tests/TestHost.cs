@@ -1,6 +1,10 @@
 // Shared test helpers: databank files for the DatabaseHelper2 stand-in.
 using System.IO;
 using Mono.Data.Sqlite;
+using Xunit;
+
+// Tests share the host's static state (DatabaseHelper2.DefaultDatabasePath, ConfigHelper.SettingsFolder), so they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace UtilityForms.Tests
 {

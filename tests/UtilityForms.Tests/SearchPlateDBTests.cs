@@ -1,0 +1,59 @@
+// Tests of the plate databank search: default databank and the user's PlateUserDB.MDF, files the test makes.
+using System;
+using System.IO;
+using ATVInterfaces;
+using BelneLia.EDR.Components.Configuration;
+using BelneLia.EDR.Components.UtilityForms.SearchPlateDB;
+using DatabaseManager;
+using Xunit;
+
+namespace UtilityForms.Tests
+{
+    public class SearchPlateDBTests
+    {
+        private readonly SearchPlateDBViewModel vm;
+
+        public SearchPlateDBTests()
+        {
+            string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            DatabaseHelper2.DefaultDatabasePath = TestHost.CreateDatabank(Path.Combine(root, "Default.MDF"),
+                "INSERT INTO Manufacturers VALUES (1, 'Alfa'), (2, 'Beta');" +
+                "INSERT INTO Plates (PlateID, ManufacturerID, PlateCode, PlateThickness, UnitSystem) VALUES (1, 1, 'A1', 3, 1);" +
+                "INSERT INTO ChevronAngles VALUES (1, 30), (1, 60);");
+            TestHost.CreateDatabank(Path.Combine(root, "User", "PlateUserDB.MDF"),
+                "INSERT INTO Manufacturers VALUES (12, 'Zeta'), (11, 'Gamma'), (13, 'Alfa');" +
+                "INSERT INTO Plates (PlateID, ManufacturerID, PlateCode, PlateThickness, UnitSystem) VALUES (101, 11, 'G1', 2, 2);" +
+                "INSERT INTO ChevronAngles VALUES (101, 45);");
+            ConfigHelper.SettingsFolder = root;
+            ConfigHelper.GetConfigHeper().SettingsSection.Settings.CustomizedDatabaseFolder = Path.Combine(root, "User");
+            // As UtitlityLauncher.LaunchSearchPlateDB builds it.
+            vm = new SearchPlateDBViewModel(new PlateDB(new ATVApp(new ATVService(root), "Aple")));
+        }
+
+        [Fact]
+        public void Launch_ListsDefaultThenStarredUserManufacturers_AndADefaultPlateFillsTheResult()
+        {
+            // User names in ID order; one the default databank has is left out.
+            Assert.Equal(new[] { "Alfa", "Beta", "*Gamma", "*Zeta" }, vm.Manufacturers);
+            vm.Result.Manufacturer = "Alfa";
+            Assert.Equal(new[] { "A1" }, vm.Plates);
+            vm.Result.Plate = "A1";
+            Assert.Equal("3", vm.Result.PlateThickness);
+            Assert.Equal("mm", vm.Result.LongUnit);
+            Assert.Equal(new[] { "30", "60" }, vm.Result.Angles);
+            Assert.Equal("30", vm.Result.OtherChevronAngle);
+        }
+
+        [Fact]
+        public void StarredUserManufacturer_GivesStarredPlateDimensionsAndAngles()
+        {
+            vm.Result.Manufacturer = "*Gamma";
+            Assert.Equal(new[] { "*G1" }, vm.Plates);
+            vm.Result.Plate = "*G1";
+            Assert.Equal("*2", vm.Result.PlateThickness);
+            Assert.Equal("in", vm.Result.LongUnit);
+            Assert.Equal("*45", vm.Result.ChevronAngle);
+            Assert.Equal(new[] { "*45" }, vm.Result.otherangles);
+        }
+    }
+}
