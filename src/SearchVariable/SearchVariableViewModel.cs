@@ -1236,7 +1236,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
             set
             {
                 this._IsSearchForVariableName = value;
-                this.Notify("IsSearchForValue");
+                this.Notify("IsSearchForVariableName");
             }
         }
 
@@ -1251,7 +1251,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
             set
             {
                 this._IsSearchForLabel = value;
-                this.Notify("IsSearchForValue");
+                this.Notify("IsSearchForLabel");
             }
         }
 

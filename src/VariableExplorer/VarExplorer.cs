@@ -144,15 +144,14 @@ namespace BelneLia.EDR.Components.UtilityForms.VariableExplorer
         }
 
         /// <summary>
-        /// Writes the fields directly, so no change notification is raised and bound headers show
-        /// new text only when the window binds again.
+        /// Sets the headers through their properties, so an open window shows the new text.
         /// </summary>
         public void LoadLanguage()
         {
-            _NameHeader = _Service.GetLabel(string.Empty, _Name, _App.Language);
-            _TypeHeader = _Service.GetLabel(string.Empty, _Type, _App.Language);
-            _ValueHeader = _Service.GetLabel(string.Empty, _Value, _App.Language);
-            _DescriptionHeader = _Service.GetLabel(string.Empty, _Description, _App.Language);
+            NameHeader = _Service.GetLabel(string.Empty, _Name, _App.Language);
+            TypeHeader = _Service.GetLabel(string.Empty, _Type, _App.Language);
+            ValueHeader = _Service.GetLabel(string.Empty, _Value, _App.Language);
+            DescriptionHeader = _Service.GetLabel(string.Empty, _Description, _App.Language);
         }
 
         private void FillList()

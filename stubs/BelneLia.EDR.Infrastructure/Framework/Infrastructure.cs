@@ -42,13 +42,13 @@ namespace BelneLia.EDR.Infrastructure
         public PropertyViewTypes ViewType { get; set; }
     }
 
-    /// <summary>Asks for the composition or properties view of a stream; View and IsLoaded are set by whoever holds it.</summary>
+    /// <summary>Asks for the composition or properties view of a stream; no such view is held here, so View is null.</summary>
     public class GetPropertyViewParameter
     {
         public string AppName { get; set; }
         public int StreamNumber { get; set; }
         public PropertyViewTypes ViewType { get; set; }
-        public FormView View { get; set; }
-        public bool IsLoaded { get; set; }
+        public FormView View { get; }
+        public bool IsLoaded { get; }
     }
 }
