@@ -41,4 +41,14 @@ namespace BelneLia.EDR.Infrastructure
         public int StreamNumber { get; set; }
         public PropertyViewTypes ViewType { get; set; }
     }
+
+    /// <summary>Asks for the composition or properties view of a stream; View and IsLoaded are set by whoever holds it.</summary>
+    public class GetPropertyViewParameter
+    {
+        public string AppName { get; set; }
+        public int StreamNumber { get; set; }
+        public PropertyViewTypes ViewType { get; set; }
+        public FormView View { get; set; }
+        public bool IsLoaded { get; set; }
+    }
 }
