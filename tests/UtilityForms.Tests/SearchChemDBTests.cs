@@ -70,7 +70,7 @@ namespace UtilityForms.Tests
 
             Set(vm, "LookingForText", "meth");
             Assert.Equal(new[] { "Methane", "Methanol" }, Names(vm.CurrentCompList));
-            Set(vm, "SearchBySelectedIndex", (int)SearchByEnum.MW);
+            Set(vm, "SearchBySelectedIndex", 2); // MW
             Set(vm, "LookingForText", "3");
             Assert.Equal(new[] { "Ethane", "Methanol" }, Names(vm.CurrentCompList));
             Set(vm, "CurrentCompListSelectedItem", vm.CurrentCompList[1]);
