@@ -148,7 +148,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchEnhancements
 
         internal DataTable GetDataSheet(ExchangerSide selectedSide, int internalId)
         {
-            if (selectedSide == ExchangerSide.None || internalId < 0)
+            if (selectedSide == ExchangerSide.Undefined || internalId < 0)
             {
                 return null;
             }
