@@ -25,7 +25,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchLowFinTubes
             // unit it had before.
             if (mainGrid != null && mainGrid.Columns != null && mainGrid.Columns.Count > 0 && mainGrid.Columns[0] != null)
             {
-                Microsoft.Windows.Controls.DataGridLength dLength = mainGrid.Columns[0].Width;
+                System.Windows.Controls.DataGridLength dLength = mainGrid.Columns[0].Width;
                 mainGrid.Columns[0].Width = dLength.Value + 1;
             }
         }
@@ -33,7 +33,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchLowFinTubes
         /// <summary>
         /// Runs for every loaded row and keeps the row header column at zero width.
         /// </summary>
-        private void mainGrid_rowLoading(object sender, Microsoft.Windows.Controls.DataGridRowEventArgs e)
+        private void mainGrid_rowLoading(object sender, System.Windows.Controls.DataGridRowEventArgs e)
         {
             mainGrid.RowHeaderWidth = 0;            
         }
