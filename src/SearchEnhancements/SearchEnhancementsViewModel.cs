@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using System.Windows.Input;
@@ -24,6 +25,8 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchEnhancements
             this.model = model;
             this.CheckItem(ExchangerSide.Shell, selectedShellInternalId);
             this.CheckItem(ExchangerSide.Tube, selectedTubeInternalId);
+            ((INotifyPropertyChanged)this.model.GetAllEnhancements(ExchangerSide.Shell)).PropertyChanged += this.Enhancements_PropertyChanged;
+            ((INotifyPropertyChanged)this.model.GetAllEnhancements(ExchangerSide.Tube)).PropertyChanged += this.Enhancements_PropertyChanged;
             this.SelectedSide = side;
             this.AddCommand = new RelayCommand(p => this.Add(), p => this.addedItem == null && this.AllEnhancements != null);
             this.EditCommand = new RelayCommand(p => this.Edit(), p => this.SelectedItem != null);
@@ -108,16 +111,30 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchEnhancements
         }
 
         /// <summary>
-        /// An enhancement still being added is taken out of the model's list.
+        /// Stops following the checked items; an enhancement still being added is taken out of the
+        /// model's list.
         /// </summary>
         public void Dispose()
         {
+            ((INotifyPropertyChanged)this.model.GetAllEnhancements(ExchangerSide.Shell)).PropertyChanged -= this.Enhancements_PropertyChanged;
+            ((INotifyPropertyChanged)this.model.GetAllEnhancements(ExchangerSide.Tube)).PropertyChanged -= this.Enhancements_PropertyChanged;
             this.CancelAdd();
         }
 
         #endregion Public Methods
 
         #region Private Methods
+
+        /// <summary>
+        /// Checking or unchecking an item of the shown side shows the new checked item.
+        /// </summary>
+        private void Enhancements_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(EnhancementItems.CheckedItem) && sender == this.AllEnhancements)
+            {
+                this.SetSelectedItem();
+            }
+        }
 
         private void CheckItem(ExchangerSide side, int internalId)
         {
@@ -137,7 +154,6 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchEnhancements
             this.addedItem = this.model.StartAddEnhancement(this.SelectedSide);
             this.addedSide = this.SelectedSide;
             this.addedItem.IsChecked = true;
-            this.SetSelectedItem();
         }
 
         /// <summary>
@@ -161,8 +177,8 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchEnhancements
             else
             {
                 this.model.UpdateEnhancement(this.SelectedSide, item, this.originalItem);
+                this.SetSelectedItem();
             }
-            this.SetSelectedItem();
         }
 
         private void Delete()
@@ -176,7 +192,6 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchEnhancements
                 this.model.DeleteEnhancement(this.SelectedSide, this.SelectedItem);
                 this.AllEnhancements.CheckedItem = null;
             }
-            this.SetSelectedItem();
         }
 
         private void CancelAdd()

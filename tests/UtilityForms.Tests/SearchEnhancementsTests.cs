@@ -47,7 +47,7 @@ namespace UtilityForms.Tests
             vm.AllEnhancements.Single().IsChecked = false;
             vm.SelectedSide = ExchangerSide.Shell;
             vm.AllEnhancements[0].IsChecked = true;
-            vm.SetSelectedItem();
+            Assert.Equal("50", vm.DataSheet[0][0]);
             Assert.False(vm.AllEnhancements[1].IsChecked);
 
             var result = vm.GetResult();
