@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using ATVInterfaces;
 using ATVInterfacesVB;
+using BelneLia.EDR.Components.Configuration;
 using BelneLia.EDR.Components.UtilityForms.SearchEnhancements;
 using BelneLia.EDR.Infrastructure;
 using DatabaseManager;
@@ -24,6 +25,7 @@ namespace UtilityForms.Tests
                 "INSERT INTO ShellSideData VALUES (2, '100', '3', '7'), (2, '200', '4', '8'), (1, '50', '1', '1');" +
                 "INSERT INTO TubeSideIDs (Name, Identification) VALUES ('Twisted', 'T1');" +
                 "INSERT INTO TubeSideData VALUES (1, '300', '5', '9');");
+            ConfigHelper.SettingsFolder = root;   // no customised database folder: the file is read in DAT\MDF
             tab = new FormTabViewModelBase(new ATVApp(new ATVService(root), "TEMA"));
         }
 
