@@ -13,11 +13,6 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
     {
         public ObservableCollection<ProgSettingsViewModel.RSSFeed> AvaRSSFeeds;
         public ObservableCollection<ProgSettingsViewModel.RSSFeed> SelRSSFeeds;
-        /// <summary>
-        /// Hides the inherited window title; the constructor assigns this property, so the caption
-        /// bar shown by the base window is not changed through it.
-        /// </summary>
-        public string Title { get; set; }
         public string strName { get; set; }
         public string strLink { get; set; }
 

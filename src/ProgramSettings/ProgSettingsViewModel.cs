@@ -2401,7 +2401,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
             set
             {
                 _DefaultMessageViewIndex = value;
-                Notify("DefaultMessageView");
+                Notify("DefaultMessageViewIndex");
             }
         }
 
