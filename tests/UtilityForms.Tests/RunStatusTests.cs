@@ -8,6 +8,7 @@ using Xunit;
 
 namespace UtilityForms.Tests
 {
+    [Collection("ConfigHelper")]
     public class RunStatusTests
     {
         [Fact]
