@@ -1,5 +1,4 @@
-// Stands in for the host's helper modules that its callers reach through ATVInterfacesVB and ATVUtility:
-// CIntlSafeConversion, SpecialCharacterHelper, ExceptionHelper and ContainerHelper.
+// Stands in for the host helpers its callers reach through ATVInterfacesVB and ATVUtility: CIntlSafeConversion, SpecialCharacterHelper, ExceptionHelper, ContainerHelper.
 using System;
 using System.Diagnostics;
 using System.Globalization;

@@ -1,5 +1,4 @@
-// Stands in for the host's commands: RelayActionCommand<T> (BelneLia.Visualisation.Controls.Support.Commands),
-// EDRCommand<T> and IPrintSupport (BelneLia.EDR.Infrastructure.Commands).
+// Stands in for the host commands: RelayActionCommand<T> (Visualisation.Controls.Support.Commands), EDRCommand<T> and IPrintSupport (Infrastructure.Commands).
 using System;
 using System.Windows.Input;
 
