@@ -8,7 +8,6 @@ using Xunit;
 
 namespace UtilityForms.Tests
 {
-    [Collection("ConfigHelper")]
     public class RunStatusTests
     {
         [Fact]
