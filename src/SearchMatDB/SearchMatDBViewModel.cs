@@ -454,8 +454,8 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchMatDB
                 if (AdvancedSeachViewModel.SelectedMatchListItem == null || MatItems == null || SelectedMatItem == null)
                     return;
                 int index = MatItems.IndexOf(SelectedMatItem);
-                MatItems[index].SelectedMaterial = AdvancedSeachViewModel.SelectedMatchListItem.JALDEVIKMatName;
-                MatItems[index].No = AdvancedSeachViewModel.SelectedMatchListItem.JALDEVIKNo;
+                MatItems[index].SelectedMaterial = AdvancedSeachViewModel.SelectedMatchListItem.BJACMatName;
+                MatItems[index].No = AdvancedSeachViewModel.SelectedMatchListItem.BJACNo;
             }
         }
         #endregion
