@@ -194,11 +194,11 @@ namespace BelneLia.EDR.Components.UtilityForms.TeamsCustMat
 
                                 frm = new frmTeamsCustMat();
                                 frmTeamsCustMatViewModel viewModel = new frmTeamsCustMatViewModel(Utility);
-                                frm.DataContext = viewModel;
                                 viewModel.TeamsCustMatCaption = Service.GetLabel(frmTeamsCustMatViewModel.LabelKeyAppName, frmTeamsCustMatViewModel.LabelTeamsCustMat, Service.Language);
                                 viewModel.LabelMaterialCost = MatPrice + " ( " + Service.GetLabel(frmTeamsCustMatViewModel.LabelKeyAppName, frmTeamsCustMatViewModel.LabelTube, Service.Language) + " " + TubePrice + " )";
                                 viewModel.LabelMaterialDensity = MatDenUnit;
                                 viewModel.LabelMaterialNumber = MatNum.ToString();
+                                frm.DataContext = viewModel;
                                 // A null result, from closing without OK or Cancel, counts as
                                 // cancelled.
                                 bResult = frm.ShowDialog().GetValueOrDefault(false);
