@@ -22,8 +22,8 @@ namespace UtilityForms.Tests
                 "INSERT INTO ChevronAngles VALUES (1, 30), (1, 60);");
             TestHost.CreateDatabank(Path.Combine(root, "User", "PlateUserDB.MDF"),
                 "INSERT INTO Manufacturers VALUES (12, 'Zeta'), (11, 'Gamma'), (13, 'Alfa');" +
-                "INSERT INTO Plates (PlateID, ManufacturerID, PlateCode, PlateThickness, UnitSystem) VALUES (101, 11, 'G1', 2, 2);" +
-                "INSERT INTO ChevronAngles VALUES (101, 45);");
+                "INSERT INTO Plates (PlateID, ManufacturerID, PlateCode, PlateThickness, UnitSystem) VALUES (101, 11, 'G1', 2, 2), (102, 12, 'Z1', 4, 2);" +
+                "INSERT INTO ChevronAngles VALUES (101, 45), (102, 25), (102, 65);");
             ConfigHelper.SettingsFolder = root;
             ConfigHelper.GetConfigHeper().SettingsSection.Settings.CustomizedDatabaseFolder = Path.Combine(root, "User");
             // As UtitlityLauncher.LaunchSearchPlateDB builds it.
@@ -54,6 +54,23 @@ namespace UtilityForms.Tests
             Assert.Equal("in", vm.Result.LongUnit);
             Assert.Equal("*45", vm.Result.ChevronAngle);
             Assert.Equal(new[] { "*45" }, vm.Result.otherangles);
+        }
+
+        [Fact]
+        public void AnotherManufacturer_ReplacesThePlates_AndAUserPlateWithTwoAnglesSplitsThem()
+        {
+            // As the view's combo boxes do: index first, then the item.
+            vm.Result.Manufacturer = vm.Manufacturers[vm.ManufacturerIndex];
+            vm.ManufacturerIndex = 3;
+            vm.Result.Manufacturer = vm.Manufacturers[3];
+            Assert.Equal(new[] { "*Z1" }, vm.Plates);
+            vm.Result.Plate = vm.Plates[vm.PlateIndex];
+            Assert.Equal("*4", vm.Result.PlateThickness);
+            Assert.Equal(1, vm.Result.UnitsSystem);
+            Assert.Equal("ft2", vm.Result.AreaUnit);
+            Assert.Equal(new[] { "*25" }, vm.Result.Angles);
+            Assert.Equal(new[] { "*65" }, vm.Result.otherangles);
+            Assert.Equal("*65", vm.Result.OtherChevronAngle);
         }
     }
 }
