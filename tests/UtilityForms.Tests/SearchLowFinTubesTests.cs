@@ -34,5 +34,33 @@ namespace UtilityForms.Tests
             Assert.Equal(1024d, result.FinsPerInch);
             Assert.Equal("Wieland", result.Vendor);
         }
+
+        [Fact]
+        public void UsUnits_ConvertTheTableAndHeaders_AndGetResultGivesSIValues()
+        {
+            string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            DatabaseHelper2.DefaultDatabasePath = TestHost.CreateDatabank(Path.Combine(root, "DAT", "MDF", "Default.MDF"),
+                "INSERT INTO TubeTypes VALUES (1, 'O''Neil', 1, 1000, 'Copper'), (2, 'Wieland', 1, 748, 'CuNi');" +
+                "INSERT INTO Tubes (tubeType, tubeOD, AreaAo, CatalogueNo) VALUES (1, 25.4, 0.3048, 'N-25'), (2, 19.05, 0.2, 'W-19');");
+            var vm = new SearchLowFinTubesViewModel(new LowFinTubes(new ATVService(root)));
+            // A quote in the vendor name is kept in the filter.
+            vm.SelectedVendor = "O'Neil";
+            var row = vm.TubeList.Cast<DataRowView>().Single();
+
+            vm.SelectedUnit = 2;
+            Assert.Equal(1, (double)row["tubeOD"], 9);
+            Assert.Equal(25.4, (double)row["fpm"], 9);
+            Assert.Equal(1, (double)row["AreaAo"], 9);
+            Assert.Equal(DBNull.Value, row["tubeWallThickness"]);
+            Assert.Equal("Tube OD (in)", vm.ColumnHeadTubeOD);
+            Assert.Equal("Fins per inch", vm.ColumnHeadFinsPer);
+            Assert.Equal("Area Outside Ao (ft2/ft)", vm.ColumnHeadAreaOutsideAo);
+
+            vm.SelectedGridRow = row;
+            var result = vm.GetResult();
+            Assert.Equal(25.4, result.OD, 9);
+            Assert.Equal(1000, result.FinsPerInch, 9);
+            Assert.Equal(0.3048, result.AreaAo, 9);
+        }
     }
 }
