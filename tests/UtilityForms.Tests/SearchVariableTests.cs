@@ -8,8 +8,9 @@ using Xunit;
 namespace UtilityForms.Tests
 {
     /// <summary>
-    /// The search view model as the launcher builds it. The scan itself reports progress and hits through
-    /// Application.Current's dispatcher (WPF), so it cannot run here: its matching rule is checked directly.
+    /// The search view model as the launcher builds it. The scan adds its hits and progress through
+    /// Application.Current's dispatcher (WPF; Mono has neither PresentationFramework nor a working
+    /// Dispatcher.Invoke), so it cannot run here: the rule it applies to each variable is checked directly.
     /// </summary>
     public class SearchVariableTests
     {
