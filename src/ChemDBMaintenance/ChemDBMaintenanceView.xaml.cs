@@ -79,6 +79,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
             // Runs after the first render so the grids are set up once their visual tree exists.
             gridIDS.InitializeGridCtrl();
             gridFix.InitializeGridCtrl();
+            gridVary.InitializeGridCtrl();
         }
     }
 }
