@@ -1576,7 +1576,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
             }
             else
             {
-                this._mCrntCompData.FixData.dat[nMapIndx - 1].Value = Convert.ToSingle(tmpArray.get_Values(nShort, ""));
+                this._mCrntCompData.FixData.dat[nMapIndx - 1].Value = (float)((object)tmpArray.get_Values(nShort, ""));
             }
         }
 
