@@ -13,6 +13,7 @@ using BelneLia.EDR.Components.UtilityForms.SearchEnhancements;
 using BelneLia.EDR.Infrastructure;
 using DatabaseManager;
 using Microsoft.Practices.Composite.Events;
+using Microsoft.Practices.Composite.Regions;
 using Unity;
 
 namespace HostExample
@@ -61,7 +62,7 @@ namespace HostExample
                 ["Applications to open"] = () => launcher.LaunchShowDialoguetoSelectApps(service, container),
                 ["Units of measure"] = () => launcher.LaunchUnitsMaintenance(service, container),
                 ["Variable explorer"] = () => VarExplorerLauncher.GetVarExplorerLauncher().Launch(app, form, "Form"),
-                ["Search variables"] = () => SearchVariableLauncher.GetSearchVariableLauncher().Launch(container, app, null),
+                ["Search variables"] = () => SearchVariableLauncher.GetSearchVariableLauncher().Launch(container, app, new RegionManager("Form", new FormView { DataContext = form })),
             };
 
             var application = new Application();
@@ -78,5 +79,24 @@ namespace HostExample
             SearchVariableLauncher.GetSearchVariableLauncher().Parent = window;
             application.Run(window);
         }
+    }
+
+    /// <summary>The host's regions, in short: one region that holds the form view of the example's form.</summary>
+    internal class RegionManager : IRegionManager, IRegionCollection, IRegion
+    {
+        private readonly Dictionary<string, object> _views = new Dictionary<string, object>();
+
+        public RegionManager(string formName, object formView)
+        {
+            _views[formName] = formView;
+        }
+
+        public IRegionCollection Regions => this;
+
+        public IRegion this[string regionName] => this;
+
+        public object GetView(string viewName) => _views.TryGetValue(viewName, out object view) ? view : null;
+
+        public IEnumerable<object> ActiveViews => _views.Values;
     }
 }
