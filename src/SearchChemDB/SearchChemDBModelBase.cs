@@ -176,6 +176,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchChemDB
                 list.Add(new CompInfo()
                 {
                     CommonName = line.Substring(26, 40).Trim(),
+                    Name = line.Substring(26, 40).Trim().ToUpper(),
                     Formula = line.Substring(10, 16).Trim(),
                 });
             }
@@ -363,8 +364,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchChemDB
                     break;
 
                 default: // CommonName
-                    // The name search uses the SearchName column (Name), not CommonName. A null
-                    // Name throws here.
+                    // The name search uses the SearchName column (Name), not CommonName.
                     if (item.Name.ToUpper().StartsWith(lookingForText))
                     {
                         CurrentCompList.Add(item);

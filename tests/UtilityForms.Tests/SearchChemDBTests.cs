@@ -60,13 +60,23 @@ namespace UtilityForms.Tests
         [Fact]
         public void ChemDB_FiltersByPrefix_RefusesDuplicates_AndRewritesTheStreamArrays()
         {
-            var app = Host(NewFolder());
+            string dir = NewFolder();
+            // The user databank: ID, formula from column 10, name from column 26.
+            Directory.CreateDirectory(Path.Combine(dir, "DAT", "PDA"));
+            File.WriteAllLines(Path.Combine(dir, "DAT", "PDA", "D_IDPRIV.PDA"),
+                new[] { "U1".PadRight(10) + "C3H8".PadRight(16) + "MyGas".PadRight(40), "U2".PadRight(10) + "C12H26".PadRight(16) + "MyOil".PadRight(40) });
+            var app = Host(dir);
             var names = app.AddArray("CompName", "", "", "Water", "Ethane");
             var fractions = app.AddArray("CompComp", "", "", "0.4", "0.6");
             var families = app.AddArray("CompFamily", "", "", "2", "1");
             // The last symbol gets no array (the loop stops before it).
             var vm = Built(new SearchChemDBViewModel(new ChemDB(app, 1, new List<string> { "CompName", "CompComp", "CompFamily", "" })));
             Assert.Equal(new[] { "Water", "Ethane" }, Names(vm.SelectedCompList));
+
+            Set(vm, "DataBankSelectedIndex", 1); // User
+            Set(vm, "LookingForText", "my");
+            Assert.Equal(new[] { "MyGas", "MyOil" }, Names(vm.CurrentCompList));
+            Set(vm, "DataBankSelectedIndex", 0);
 
             Set(vm, "LookingForText", "meth");
             Assert.Equal(new[] { "Methane", "Methanol" }, Names(vm.CurrentCompList));
@@ -79,6 +89,7 @@ namespace UtilityForms.Tests
             // Water is selected already: Add is refused, by the button and by the command itself.
             Set(vm, "SearchBySelectedIndex", (int)SearchByEnum.Formula);
             Set(vm, "LookingForText", "h2");
+            Set(vm, "CurrentCompListSelectedItem", vm.CurrentCompList[0]); // as the view selects the first match
             Assert.Equal("Water", vm.CurrentCompListSelectedItem.CommonName);
             Assert.False(vm.AddCommand.CanExecute(null));
             vm.AddCommand.Execute(null);
