@@ -89,6 +89,15 @@ namespace UtilityForms.Tests
             Assert.Equal(new[] { "SA-516 70", "SA-516 60", "SA-240 304" }, Names(general));
             Assert.True(vm.AdvancedTabIsEnabled);
 
+            // Cancel: the next open is on the saved database again, in its list, its box and its advanced tab.
+            Choose(general, "MatDatabase", 4);
+            vm.Dispose();
+            vm = new SearchMatDBViewModel(tema, vars);
+            general = vm.CGeneralSearchCtlDataContext;
+            Assert.Equal(new[] { "SA-516 70", "SA-516 60", "SA-240 304" }, Names(general));
+            Assert.Equal("ASME", ((EDRComboBoxViewModel)Prop(general, "MatDatabase")).Selection.Text);
+            Assert.True(vm.AdvancedTabIsEnabled);
+
             Choose(general, "MatDatabase", 4);
             Assert.Equal(new[] { "SB410", "SUS304" }, Names(general));
             Assert.False(vm.AdvancedTabIsEnabled);

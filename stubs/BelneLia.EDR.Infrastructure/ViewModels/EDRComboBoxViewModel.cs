@@ -26,7 +26,13 @@ namespace BelneLia.EDR.Infrastructure.CommonViewModel
             {
                 SourceCollection.Add(new ImageComboBoxItem(list.get_Items(i).Key, list.get_Items(i).Item));
             }
+            ReadSelection();
+        }
+
+        private void ReadSelection()
+        {
             m_Selection = SourceCollection.FirstOrDefault(item => item.KeyInServer.ToString() == _Scalar.szValue);
+            NotifyPropertyChanged(nameof(Selection));
         }
 
         public class SelectionChangedEventArgs : EventArgs
@@ -59,7 +65,8 @@ namespace BelneLia.EDR.Infrastructure.CommonViewModel
         }
 
         /// <summary>
-        /// One view model per app and variable: a second call for the same variable returns the first.
+        /// One view model per app and variable: a second call for the same variable returns the first, its selection
+        /// read again from the scalar.
         /// </summary>
         public static EDRComboBoxViewModel GetEDRComboBoxViewModel(IATVApp app, EDRPropertyBag bag)
         {
@@ -68,6 +75,10 @@ namespace BelneLia.EDR.Infrastructure.CommonViewModel
             if (!viewModels.ContainsKey(key))
             {
                 viewModels.Add(key, new EDRComboBoxViewModel(app, bag));
+            }
+            else
+            {
+                viewModels[key].ReadSelection();
             }
             return viewModels[key];
         }
