@@ -7,9 +7,18 @@ namespace BelneLia.EDR.Infrastructure
 {
     public class Tab : TabItem
     {
-        public UserControl TabContent { get; set; }
+        /// <summary>
+        /// The tab shows its content, a plain UserControl, inside its TearOffItemsControl.
+        /// </summary>
+        public Tab()
+        {
+            TabContentWithTearOff.Items.Add(TabContent);
+            Content = TabContentWithTearOff;
+        }
 
-        public TearOffItemsControl TabContentWithTearOff { get; set; }
+        public UserControl TabContent { get; set; } = new UserControl();
+
+        public TearOffItemsControl TabContentWithTearOff { get; set; } = new TearOffItemsControl();
 
         public FormTabViewModelBase TabViewModel
         {
