@@ -935,9 +935,8 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
             this._mCrntRec = nRecNum;
 
             // The record number is 1-based. Zero means no record is selected and leaves the
-            // current data untouched. The strict < Count test also skips the last record in the
-            // list.
-            if (this._mCrntRec < this._AllFixData.Count && this._mCrntRec > 0)
+            // current data untouched.
+            if (this._mCrntRec <= this._AllFixData.Count && this._mCrntRec > 0)
             {
                 tagFixData _mFixData = this._AllFixData[this._mCrntRec - 1];
                 if (_mCrntCompData == null) _mCrntCompData = new tagCompData();
@@ -988,7 +987,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
 
         private void SaveOneRecord(int nRecNum)
         {
-            tagFixData _mFixData = this._AllFixData[nRecNum - 1];
+            tagFixData _mFixData = _mCrntCompData.FixData;
             tagOneEqData _mEqData = new ChemDBMaintenanceViewModel.tagOneEqData();
             tagOnePropEqData[] tempEqData = _mCrntCompData.EqData;
 
@@ -1052,9 +1051,10 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
                 fileStream.Close();
             }
 
-            // A paste gives the record new entry numbers beyond the old end of file. The file is
-            // re-read so the in-memory lists and _mNumOfEqRecs match what was just written.
-            if (this._mHasPasted)
+            // A paste gives the record new entry numbers beyond the old end of file, and a new
+            // component a new record. The file is re-read so the in-memory lists and
+            // _mNumOfEqRecs match what was just written.
+            if (this._mHasPasted || nRecNum > this._AllFixData.Count)
             {
                 // *** READ ONE RECORD OF FIXED DATA
                 FixDataBinaryRead(_mFixName);
@@ -2088,13 +2088,16 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
             item.EntryInfo = (int)this._mUserMaxID;
             this.LvwListSource.Add(item);
 
-            // The dummy record is shared rather than copied, so a new component starts from
-            // whatever data that shared object holds.
-            _mCrntCompData = _mDummyCompData;
+            // Edits of the shown component are saved first; the new one starts empty.
+            SaveCurrentData();
+            _mCrntCompData = new tagCompData();
             LvwListSelectedItem = item;
             this.SaveUserIndex();
-            FillData(false);
+            FillData(false, false);
 
+            SetDataChange((int)ChemicalDBType.User, true);
+            this._UpdateEnabled = true;
+            this._utiltiesApp.IsDirty = true;
         }
 
         /// <summary>
@@ -2161,14 +2164,17 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
             int j = 0;
             // All entry links are cleared because they point into the source databank's equation
             // file. ReAssignEntry gives the pasted record new links in the target file.
+            // Slots beyond a chain hold no equation of this component, so they are emptied.
             for (i = 0; i < 13; i++)
             {
-                _mCopyBuff.EqData[i].NumEq = 0;
                 _mCopyBuff.FixData.Entry[i] = 0;
                 for (j = 0; j < 8; j++)
                 {
+                    if (j >= _mCopyBuff.EqData[i].NumEq)
+                        _mCopyBuff.EqData[i].dat[j] = new tagOneEqData();
                     _mCopyBuff.EqData[i].dat[j].NextEntry = 0;
                 }
+                _mCopyBuff.EqData[i].NumEq = 0;
             }
 
             _mHasCopy = true;
@@ -2283,6 +2289,8 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
                 LvwListSelectedItem = null;
 
             SaveUserIndex();
+            SetDataChange((int)ChemicalDBType.User, true);
+            this._UpdateEnabled = true;
 
             Mouse.OverrideCursor = null;
         }
@@ -2495,6 +2503,8 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
                 }
 
                 this._utiltiesApp.IsDirty = true;
+                SetDataChange(this._mCrntDatabank, true);
+                this._UpdateEnabled = true;
 
                 this.GrdVaryVM.SetData();
             }

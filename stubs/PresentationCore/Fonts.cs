@@ -1,4 +1,4 @@
-// Stands in for WPF's font types (System.Windows.Media.FontFamily and Fonts) when the tests run under Mono.
+// Stands in for WPF's font types (System.Windows.Media.FontFamily and Fonts) and System.Windows.Visibility when the tests run under Mono.
 using System;
 using System.Collections.Generic;
 
@@ -29,5 +29,16 @@ namespace System.Windows.Media
     {
         /// <summary>The families installed on the machine: the host (the test) adds them.</summary>
         public static ICollection<FontFamily> SystemFontFamilies { get; } = new List<FontFamily>();
+    }
+}
+
+namespace System.Windows
+{
+    /// <summary>Whether an element shows (WPF's enum, so that a view model with a field of it loads).</summary>
+    public enum Visibility
+    {
+        Visible,
+        Hidden,
+        Collapsed
     }
 }
