@@ -1231,19 +1231,17 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
             // not take a slot.
             for (short nArray = 1; nArray <= 5; nArray++)
             {
-                IATVArray tempCoefA = EqCoefA[nArray - 1];
-
                 if (!string.IsNullOrEmpty(EqTempA[0].get_szValues(nArray)) ||
                     !string.IsNullOrEmpty(EqTempA[1].get_szValues(nArray)) ||
                     !string.IsNullOrEmpty(EqKeyA.get_szValues(nArray)) ||
-                    !string.IsNullOrEmpty(tempCoefA.get_szValues(1)) ||
-                    !string.IsNullOrEmpty(tempCoefA.get_szValues(2)) ||
-                    !string.IsNullOrEmpty(tempCoefA.get_szValues(3)) ||
-                    !string.IsNullOrEmpty(tempCoefA.get_szValues(4)) ||
-                    !string.IsNullOrEmpty(tempCoefA.get_szValues(5)))
+                    !string.IsNullOrEmpty(EqCoefA[0].get_szValues(nArray)) ||
+                    !string.IsNullOrEmpty(EqCoefA[1].get_szValues(nArray)) ||
+                    !string.IsNullOrEmpty(EqCoefA[2].get_szValues(nArray)) ||
+                    !string.IsNullOrEmpty(EqCoefA[3].get_szValues(nArray)) ||
+                    !string.IsNullOrEmpty(EqCoefA[4].get_szValues(nArray)))
                 {
                     tempI = tempI + 1;
-                    // A row beyond the current chain length gets a new record at the end of the
+                    // A row beyond the current chain length gets a new, empty record at the end of the
                     // equation file. It is linked either from FixData.Entry (first equation) or
                     // from the previous equation's NextEntry.
                     if (tempI > _mCrntCompData.EqData[nProp - 1].NumEq)
@@ -1256,6 +1254,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
                             _mCrntCompData.EqData[nProp - 1].dat[tempI - 2].NextEntry = (short)_mNumOfEqRecs;
 
                         _mCrntCompData.EqData[nProp - 1].NumEq = (short)tempI;
+                        _mCrntCompData.EqData[nProp - 1].dat[tempI - 1] = new tagOneEqData();
                     }
 
                     tagOneEqData tmpData = _mCrntCompData.EqData[nProp - 1].dat[tempI - 1];

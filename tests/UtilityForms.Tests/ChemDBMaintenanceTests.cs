@@ -40,9 +40,9 @@ namespace UtilityForms.Tests
             }
             using (var equations = new BinaryWriter(File.Create(Path.Combine(pda, "D_VAPRIV.PDA"))))
             {
-                Equation(equations, 1000, 2);
-                Equation(equations, 900, 0);
-                Equation(equations, 800, 0);
+                Equation(equations, 1000, 0, 2);
+                Equation(equations, 900, -0.05f, 0);
+                Equation(equations, 800, -0.8f, 0);
             }
             temp = Directory.CreateDirectory(Path.Combine(root, "Temp")).FullName;
             var service = new ATVService(root, temp);
@@ -71,11 +71,11 @@ namespace UtilityForms.Tests
             writer.Write((short)0);
         }
 
-        // C1 = c1 between 300 and 400, key 0.
-        private static void Equation(BinaryWriter writer, float c1, int next)
+        // C1 = c1 and C2 = c2 between 300 and 400, key 0.
+        private static void Equation(BinaryWriter writer, float c1, float c2, int next)
         {
             for (int i = 0; i < 8; i++)
-                writer.Write(i == 0 ? c1 : 0f);
+                writer.Write(i == 0 ? c1 : i == 1 ? c2 : 0f);
             writer.Write(300f);
             writer.Write(400f);
             writer.Write(0);
@@ -86,6 +86,19 @@ namespace UtilityForms.Tests
         {
             vm.LvwListSelectedItem = vm.LvwListSource.Single(c => c.Name == name);
             vm.lvwList_SelectedItemChanged();
+        }
+
+        private void Update()
+        {
+            try
+            {
+                vm.UpdateCommand.Execute(null);
+            }
+            catch (PlatformNotSupportedException)
+            {
+                // Copying the working files over the databank sets Windows owner rights, which Mono lacks: the working
+                // files are checked.
+            }
         }
 
         [Fact]
@@ -101,22 +114,14 @@ namespace UtilityForms.Tests
             Assert.True(vm.UpdateCommand.CanExecute(null));
             vm.PasteCommand.Execute(null);
             vm.GrdFixVM.Data.Rows[0]["MolWt"] = "92.14";
-            try
-            {
-                vm.UpdateCommand.Execute(null);
-            }
-            catch (PlatformNotSupportedException)
-            {
-                // Copying the working files over the databank sets Windows owner rights, which Mono lacks: the working
-                // files are checked.
-            }
+            Update();
 
             string idLine = File.ReadAllLines(Path.Combine(temp, "D_IDPRIV.PDA")).Single(l => l.StartsWith("U4"));
             Assert.Equal(new[] { "TOLUENE", "4" }, new[] { idLine.Substring(26, 40).Trim(), idLine.Substring(82).Trim() });
             byte[] fixedData = File.ReadAllBytes(Path.Combine(temp, "D_FXPRIV.PDA"));
             Assert.Equal(4 * 184, fixedData.Length);
             Assert.Equal(92.14f, BitConverter.ToSingle(fixedData, 3 * 184));
-            // METHANOL's one equation only, not the second of WATER shown before it.
+            // METHANOL's one equation only: not the second of WATER shown before it, nor a row counted from its C2.
             Assert.Equal(4 * 48, new FileInfo(Path.Combine(temp, "D_VAPRIV.PDA")).Length);
 
             Select("WATER");
@@ -124,6 +129,16 @@ namespace UtilityForms.Tests
             Assert.Equal("92.14", utilities.Arrays["MolWt"].get_szValues(1));
             Assert.Equal("800", utilities.Arrays["EqC1"].get_szValues(1));
             Assert.Equal("", utilities.Arrays["EqC1"].get_szValues(2));
+
+            // A second row typed with C1 only adds one equation, whose C2 is 0 and not that of WATER's second.
+            var row = vm.GrdVaryVM.Data.NewRow();
+            row["EqTempLow"] = "400";
+            row["EqTempHi"] = "500";
+            row["EqC1"] = "700";
+            Update();
+            byte[] equations = File.ReadAllBytes(Path.Combine(temp, "D_VAPRIV.PDA"));
+            Assert.Equal(5 * 48, equations.Length);
+            Assert.Equal(new[] { 700f, 0f }, new[] { BitConverter.ToSingle(equations, 4 * 48), BitConverter.ToSingle(equations, 4 * 48 + 4) });
         }
     }
 }
