@@ -1273,6 +1273,8 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
                             // above.
                             tmpData.Coef[i] = float.Parse(strArrayValues.ToString());
                         }
+                        else
+                            tmpData.Coef[i] = 0;
                     }
 
                 }
@@ -1286,7 +1288,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
                     if (k == 0)
                         _mCrntCompData.FixData.Entry[nProp - 1] = 0;
                     else
-                        _mCrntCompData.EqData[nProp - 1].dat[k].NextEntry = 0;
+                        _mCrntCompData.EqData[nProp - 1].dat[k - 1].NextEntry = 0;
                 }
 
                 _mCrntCompData.EqData[nProp - 1].NumEq = (short)tempI;

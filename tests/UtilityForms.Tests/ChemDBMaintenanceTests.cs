@@ -140,5 +140,23 @@ namespace UtilityForms.Tests
             Assert.Equal(5 * 48, equations.Length);
             Assert.Equal(new[] { 700f, 0f }, new[] { BitConverter.ToSingle(equations, 4 * 48), BitConverter.ToSingle(equations, 4 * 48 + 4) });
         }
+
+        [Fact]
+        public void Update_DropsAClearedCoefficientAndAClearedLastEquation()
+        {
+            Select("WATER");
+            vm.GrdVaryVM.Data.Rows[1]["EqC2"] = "";
+            Update();
+            Select("METHANOL");
+            Select("WATER");
+            Assert.Equal(new[] { "900", "" }, new[] { utilities.Arrays["EqC1"].get_szValues(2), utilities.Arrays["EqC2"].get_szValues(2) });
+
+            foreach (var name in new[] { "EqTempLow", "EqTempHi", "EqKey", "EqC1" })
+                vm.GrdVaryVM.Data.Rows[1][name] = "";
+            Update();
+            Select("METHANOL");
+            Select("WATER");
+            Assert.Equal(new[] { "1000", "" }, new[] { utilities.Arrays["EqC1"].get_szValues(1), utilities.Arrays["EqC1"].get_szValues(2) });
+        }
     }
 }
