@@ -474,13 +474,17 @@ namespace BelneLia.EDR.Components.UtilityForms.CustRecap
                         // 规定第三个parameter为default级别，1最先, 2次先，3最后
                         if (recaparr.get_Param(2) == defVal)     // 2 is the default level
                         {
-                            string szItem = this.mService.GetRecapDescription(this.mApp.Name, recaparr.Name, (short)this.mApp.Language);
-                            if (this.DestinationCollection.IndexOf(szItem) == -1 && !string.IsNullOrEmpty(szItem))
+                            // A description with ';' gives one entry per part, as in SyncLists.
+                            string szDesc = this.mService.GetRecapDescription(this.mApp.Name, recaparr.Name, (short)this.mApp.Language);
+                            foreach (string szItem in (szDesc ?? "").Split(new char[] { ';' }))
                             {
-                                this.DestinationCollection.Add(szItem);
-                                // Filling DefaultCollection here means later visits to "Program"
-                                // take the Count > 0 branch and skip this scan.
-                                this.DefaultCollection.Add(szItem);
+                                if (this.DestinationCollection.IndexOf(szItem) == -1 && !string.IsNullOrEmpty(szItem))
+                                {
+                                    this.DestinationCollection.Add(szItem);
+                                    // Filling DefaultCollection here means later visits to "Program"
+                                    // take the Count > 0 branch and skip this scan.
+                                    this.DefaultCollection.Add(szItem);
+                                }
                             }
                             Found = true;
                         }

@@ -106,5 +106,23 @@ namespace UtilityForms.Tests
             Assert.Equal("D(2)", vars.get_szValues(2));
             Assert.Equal("Program", vars.Alias_Renamed);
         }
+
+        [Fact]
+        public void Program_SplitsADefaultLevelDescription_AndOkWritesEachPart()
+        {
+            var service = new ATVService("/tmp") { UserCustomizedFilesPath = "/user/" };
+            var app = MakeApp(service);
+            app.RecapArrays.Add("D", new ATVArray(service, "D"));
+            service.RecapDescriptions["Tasc|D"] = "Xd;Yd";
+            ((ATVArray)app.RecapArrays["D"]).Params[2] = 1;
+            app.Arrays["RecapVariables"].Alias_Renamed = "Mine";
+
+            var vm = new CustRecapViewModel(app, app.Arrays["RecapVariables"]);
+            vm.AvailableProfileselection = "Program";
+            Assert.Equal(new[] { "Xd", "Yd" }, vm.DestinationCollection);
+            vm.OkCommand.Execute(null);
+            var vars = app.Arrays["RecapVariables"];
+            Assert.Equal(new[] { "D(1)", "D(2)" }, new[] { vars.get_szValues(1), vars.get_szValues(2) });
+        }
     }
 }
