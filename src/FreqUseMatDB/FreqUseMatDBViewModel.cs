@@ -78,9 +78,9 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
             if (mService != null)
                 mApp = mService.GetAppByName(CS_UTILITIES);
 
-            // Without an app nothing else can be set up, so the view model is left without
-            // captions or search controls.
-            if (mApp == null)
+            // Without a service or an app nothing else can be set up, so the view model is left
+            // without captions or search controls.
+            if (mService == null || mApp == null)
                 return;
 
             // Result 1 marks a database error and stops before captions and search controls are

@@ -61,7 +61,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
 
         private readonly string CS_Delete_From_Material_Set1 = "DELETE FROM Material_Set1";
 
-        private readonly string CS_DAT_PDA = @"DAT\PDA";
+        private readonly string CS_DAT_MDF = @"DAT\MDF";
 
         private readonly string CS_MatOutNames_PDA = "MatOutNames.PDA";
 
@@ -157,7 +157,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
             #endregion
         }
 
-        public DataGridMaterialDataItems FreqDataGridMaterialDataItems { get; set; }
+        public DataGridMaterialDataItems FreqDataGridMaterialDataItems { get; set; } = new DataGridMaterialDataItems();
 
         public void GetFrequentUseComp()
         {
@@ -176,7 +176,8 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
                 ErrorReporter.ReportError(e.Source, ErrorLevel.Critical, e.Message, false, true, true);
             }
 
-            // A failed query leaves the empty DataSet, so the grid keeps its previous state.
+            // A failed query leaves the empty DataSet, so the grid keeps its previous state (at first an
+            // empty list).
             if (tempDataSet.Tables.Count == 0)
             {
                 return;
@@ -278,6 +279,9 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
             //MatOutNames.PDA
             // first go to customized path
             strCustomizedFolder = Path.Combine(ConfigHelper.GetConfigHeper().SettingsSection.Settings.CustomizedDatabaseFolder, CS_MatOutNames_PDA);
+            // Without a customized folder the installation file itself is used, as for the database.
+            if (ConfigHelper.GetConfigHeper().SettingsSection.Settings.CustomizedDatabaseFolder.Length == 0)
+                strCustomizedFolder = Path.Combine(((IATVService)(mApp!.ATVService)).GetPath()!, @"DAT\MDF\" + CS_MatOutNames_PDA);
 
             if (!File.Exists(strCustomizedFolder))
             {
@@ -295,11 +299,11 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
                 File.SetAttributes(strCustomizedFolder, FileAttributes.Normal);
             }
 
-            FileStream fileIn = new FileStream(strCustomizedFolder, FileMode.Open, FileAccess.Read);
+            using FileStream fileIn = new FileStream(strCustomizedFolder, FileMode.Open, FileAccess.Read);
             BinaryReader reader = new BinaryReader(fileIn, Encoding.ASCII);
 
             // Each record is 44 bytes: a 4-byte int number then 40 ASCII chars. A truncated last
-            // record throws at end of stream.
+            // record throws at end of stream; the file is closed all the same.
             while (fileIn.Position < fileIn.Length)
             {
                 int iMatNo = reader.ReadInt32(); // Integer 4byte
@@ -324,7 +328,6 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
                 strCurValue = string.Empty;
             }
 
-            // The reader is not closed if a read throws.
             reader.Close();
 
             return retDic;
@@ -457,8 +460,6 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
             // rows stay.
             DeleteFrequentUseData();
 
-            // The flag is never reset, so after one failed delete every later save in this
-            // instance also returns.
             if (DeleteDataBaseError == true)
             {
                 return;
@@ -473,11 +474,11 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
                     DataRow row = myDataTable.NewRow();
                     row[FreqUser_BJACMatName] = item.MaterialName.Trim();
 
-                    // Display text maps back to its key; First throws for empty or unknown text,
-                    // which is caught and reported, leaving the table already emptied.
-                    int classKey = DatabaseClassList!.Where(o => o.Value == item.MaterialClass).Select(r => r.Key).First();
+                    // Display text maps back to its key; empty or unknown text gives 0, which loads
+                    // back as empty text.
+                    int classKey = DatabaseClassList!.Where(o => o.Value == item.MaterialClass).Select(r => r.Key).FirstOrDefault();
                     row[FreqUser_BJACMatClass] = classKey;
-                    int typeKey = DatabaseTypeList!.Where(o => o.Value == item.MaterialType).Select(r => r.Key).First();
+                    int typeKey = DatabaseTypeList!.Where(o => o.Value == item.MaterialType).Select(r => r.Key).FirstOrDefault();
                     row[FreqUser_BJACMatType] = typeKey;
                     row[FreqUser_BJACNo] = item.MaterialNo.Trim();
                     myDataTable.Rows.Add(row);
@@ -505,6 +506,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
                 return;
             }
 
+            DeleteDataBaseError = false;
             try
             {
                 // add collection.
@@ -513,8 +515,9 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
                 // excute.
                 DatabaseManager.DatabaseHelper2.Instance.PerformTransaction(executeList, local_FrequentUseDatabaseName);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                ErrorReporter.ReportError(e.Source, ErrorLevel.Critical, e.Message, false, true, true);
                 // it happened that sometimes the exception return true, DeleteDataBaseError = false;
                 // some the error come to, however save is still actived, which will cause the format off
                 DeleteDataBaseError = true;
@@ -522,8 +525,8 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
         }
 
         /// <summary>
-        /// Writes the 44-byte records GetMatOutName reads, in grid order; the installation DAT\PDA
-        /// folder is used only when creating the customized folder fails.
+        /// Writes the 44-byte records GetMatOutName reads, in grid order; the installation DAT\MDF
+        /// folder is used when there is no customized folder or creating it fails.
         /// </summary>
         private void SaveMatOutName()
         {
@@ -539,7 +542,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
                 }
                 catch
                 {
-                    datPath = Path.Combine(mService!.GetPath()!, CS_DAT_PDA, CS_MatOutNames_PDA);
+                    datPath = Path.Combine(mService!.GetPath()!, CS_DAT_MDF, CS_MatOutNames_PDA);
                 }
             }
             else

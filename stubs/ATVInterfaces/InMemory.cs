@@ -135,7 +135,7 @@ namespace ATVInterfaces
         {
             ATVService = service;
             Name = name;
-            Language = service.Language;
+            Language = service?.Language ?? 0;
         }
 
         public event PropertyChangedEventHandler PropertyChanged;

@@ -194,6 +194,37 @@ namespace UtilityForms.Tests
         }
 
         [Fact]
+        public void FreqUseMat_OkKeepsARowOfAnUnlistedClass_AndSavesAgainAfterAFailedDelete()
+        {
+            string installed = Path.Combine(root, "DAT", "MDF", "FrequentUseComponents.MDF");
+            DatabaseHelper2.Instance.PerformTransaction(new List<string> { "INSERT INTO Material_Set1 VALUES ('SA-179', 9, 1, '104')" }, installed);
+            var app = new ATVApp(service, "TEMA");
+            var vm = new FreqUseMatDBViewModel(new FreqUseMatData(app), app);
+            Assert.Equal("SA-179|104|Carbon steel||", Rows(vm.FreqMaterialDataItems).Last());
+            vm.SelectedUserMaterialDataItem = vm.FreqMaterialDataItems[1];
+            vm.DeleteCommand.Execute(null);
+
+            string custom = Path.Combine(this.custom, "FrequentUseComponents.MDF");
+            DatabaseHelper2.Instance.PerformTransaction(new List<string> { "ALTER TABLE Material_Set1 RENAME TO Busy" }, custom);
+            vm.OKCommand.Execute(null);
+            DatabaseHelper2.Instance.PerformTransaction(new List<string> { "ALTER TABLE Busy RENAME TO Material_Set1" }, custom);
+            vm.OKCommand.Execute(null);
+            var table = DatabaseHelper2.Instance.GetDataTable("SELECT * FROM Material_Set1", "t", custom);
+            Assert.Equal(new[] { "SA-516 70|1|1|101", "SA-179|0|1|104" }, table.Rows.Cast<System.Data.DataRow>().Select(r => string.Join("|", r.ItemArray)));
+        }
+
+        [Fact]
+        public void FreqUseMat_WithoutACustomFolder_ReadsBackTheOutputNamesItSaved()
+        {
+            ConfigHelper.GetConfigHeper().SettingsSection.Settings.CustomizedDatabaseFolder = "";
+            var app = new ATVApp(service, "TEMA");
+            var vm = new FreqUseMatDBViewModel(new FreqUseMatData(app), app);
+            vm.FreqMaterialDataItems[1].MaterilOutName = "SS 304";
+            vm.OKCommand.Execute(null);
+            Assert.Equal(new[] { "CS 516-70", "SS 304" }, new FreqUseMatData(app).FreqDataGridMaterialDataItems.Select(i => i.MaterilOutName));
+        }
+
+        [Fact]
         public void CheckFreqUseData_CopiesIntoTheCustomFolder_AndTellsMissingAndReadOnlyFiles()
         {
             Assert.Equal(0, RegHelper.CheckFreqUseData(service));
@@ -211,6 +242,12 @@ namespace UtilityForms.Tests
             File.Delete(installed);
             Assert.Equal(1, RegHelper.CheckFreqUseData(service));
             Assert.Null(new FreqUseMatDBViewModel(new FreqUseMatData(app), app).CGeneralSearchCtlDataContext);
+            // The list that failed to load still takes a hit; an app without a service opens nothing.
+            var data = new FreqUseMatData(app);
+            data.AddUserItemFromGeneralSearch(new MaterialDataItem { MaterialName = "SA-179", MaterialNo = "104" });
+            Assert.Single(data.FreqDataGridMaterialDataItems);
+            var alone = new ATVApp(null, "TEMA");
+            Assert.Null(new FreqUseMatDBViewModel(new FreqUseMatData(alone), alone).CGeneralSearchCtlDataContext);
         }
     }
 }
