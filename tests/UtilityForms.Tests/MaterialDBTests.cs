@@ -137,6 +137,22 @@ namespace UtilityForms.Tests
         }
 
         [Fact]
+        public void GeneralSearch_ListsRowsWhoseTypeOrClassIsUnlistedOrEmpty()
+        {
+            DatabaseHelper2.Instance.PerformTransaction(new List<string> { "INSERT INTO [ASME2019] (BJACNo, BJACMatName, BJACMatClass, BJACMatType, LimitsVIII2) VALUES (105, 'SA-999', 9, 1, 1)",
+                "INSERT INTO JIS VALUES (203, 'SX9', 9, 1)", "INSERT INTO EN VALUES (302, 'EX9', 1, 9)" }, DatabaseHelper2.DefaultDatabasePath);
+            DatabaseHelper2.Instance.PerformTransaction(new List<string> { "INSERT INTO CODAP VALUES ('C-EMPTY', NULL, 1, '404')" }, Path.Combine(root, "DAT", "MDF", "MaterialDBIndex.MDF"));
+            var general = new SearchMatDBViewModel(new ATVApp(service, "TEMA"), new List<IATVScalar>()).CGeneralSearchCtlDataContext;
+            Assert.Equal("SA-999|All", Hits(general).Where(h => h.MaterialNo == "105").Select(h => h.MaterialName + "|" + h.MaterialClass).Single());
+            Choose(general, "MatDatabase", 4);
+            Assert.Contains("SX9", Names(general));
+            Choose(general, "MatDatabase", 5);
+            Assert.Contains("EX9", Names(general));
+            Choose(general, "MatDatabase", 2);
+            Assert.Contains("C-EMPTY", Names(general));
+        }
+
+        [Fact]
         public void AdvancedSearch_NarrowsByFieldValues_AndSetTakesTheBjacNameAndNumberOfTheHit()
         {
             var tema = new ATVApp(service, "TEMA");

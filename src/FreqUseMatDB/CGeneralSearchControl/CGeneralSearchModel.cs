@@ -204,6 +204,10 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
                   {
                      ErrorReporter.ReportError(ex.Source, ErrorLevel.Critical, ex.Message);
                   }
+                  // As in SearchDatabase, codes missing from the lookup lists (or left at -100) are
+                  // mapped to -1 so the dictionary reads below find a key.
+                  if (!DatabaseTypeList.ContainsKey(BJACMatType)) BJACMatType = -1;
+                  if (!DatabaseClassList.ContainsKey(BJACMatClass)) BJACMatClass = -1;
 
                   bool bNotContinue = false;
                   if (CurrentDatabaseTypeNo != -1 && CurrentDatabaseTypeNo != BJACMatType)
@@ -227,8 +231,6 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
                      {
                         oItem.MaterialNo = string.Empty;
                      }
-                     // Unlike SearchDatabase, codes are not checked against the lookup lists here,
-                     // so an unknown or -100 code throws KeyNotFoundException.
                      oItem.MaterialType = DatabaseTypeList[BJACMatType];
                      oItem.MaterialClass = DatabaseClassList[BJACMatClass];
                      if (string.IsNullOrEmpty(findtext))
@@ -364,6 +366,10 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
                   {
                      ErrorReporter.ReportError(ex.Source, ErrorLevel.Critical, ex.Message);
                   }
+                  // As in SearchDatabase, codes missing from the lookup lists (or left at -100) are
+                  // mapped to -1 so the dictionary reads below find a key.
+                  if (!DatabaseTypeList.ContainsKey(BJACMatType)) BJACMatType = -1;
+                  if (!DatabaseClassList.ContainsKey(BJACMatClass)) BJACMatClass = -1;
 
                   bool bNotContinue = false;
                   if (CurrentDatabaseTypeNo != -1 && CurrentDatabaseTypeNo != BJACMatType)
@@ -388,7 +394,6 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
                         oItem.MaterialNo = string.Empty;
                      }
 
-                     // As in GetASMEItems, an unlisted or unparsed code throws on these lookups.
                      oItem.MaterialType = DatabaseTypeList[BJACMatType];
                      oItem.MaterialClass = DatabaseClassList[BJACMatClass];
                      if (string.IsNullOrEmpty(findtext))
@@ -744,10 +749,9 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
                      }
                      if (oDataRow[BJACMatType_Index] != null)
                      {
-                        BJACMatType = int.Parse(oDataRow[BJACMatType_Index].ToString());
+                        BJACMatType = int.TryParse(oDataRow[BJACMatType_Index].ToString(), out int nType) ? nType : -1;
                         // Codes missing from the lookup lists are mapped to -1 so the dictionary
-                        // reads below find a key; this path parses without a try block, so a
-                        // non-numeric code throws out of the search.
+                        // reads below find a key; an empty (null) or non-numeric code is -1 too.
                         if (!DatabaseTypeList.ContainsKey(BJACMatType))
                         {
                            BJACMatType = -1;
@@ -755,7 +759,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
                      }
                      if (oDataRow[BJACMatClass_Index] != null)
                      {
-                        BJACMatClass = int.Parse(oDataRow[BJACMatClass_Index].ToString());
+                        BJACMatClass = int.TryParse(oDataRow[BJACMatClass_Index].ToString(), out int nClass) ? nClass : -1;
                         if (!DatabaseClassList.ContainsKey(BJACMatClass))
                         {
                            BJACMatClass = -1;
@@ -917,6 +921,10 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
                {
                   ErrorReporter.ReportError(ex.Source, ErrorLevel.Critical, ex.Message);
                }
+               // As in SearchDatabase, codes missing from the lookup lists (or left at -100) are
+               // mapped to -1 so the dictionary reads below find a key.
+               if (!DatabaseTypeList.ContainsKey(BJACMatType)) BJACMatType = -1;
+               if (!DatabaseClassList.ContainsKey(BJACMatClass)) BJACMatClass = -1;
 
                bool bNotContinue = false;
                if (CurrentDatabaseTypeNo != -1 && CurrentDatabaseTypeNo != BJACMatType)
@@ -940,7 +948,6 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
                   {
                      oItem.MaterialNo = string.Empty;
                   }
-                  // An unlisted or unparsed code throws here, as in the other table readers.
                   oItem.MaterialType = DatabaseTypeList[BJACMatType];
                   oItem.MaterialClass = DatabaseClassList[BJACMatClass];
                   if (string.IsNullOrEmpty(findtext))
