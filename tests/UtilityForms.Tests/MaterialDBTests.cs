@@ -177,6 +177,12 @@ namespace UtilityForms.Tests
             ((System.Windows.Input.ICommand)Prop(advanced, "NewSearchCommand")).Execute(null);
             Assert.Equal(0, Prop(advanced, "MatchedCount"));
             Assert.False(vm.SetIsenabled);
+
+            // Another attribute in the same box drops the matches of the old one.
+            Prop(advanced, "SelectedSearchItem", 2);
+            Prop(advanced, "SelectedLikeOneItem", Key(advanced, "SearchComboBoxFor_LikeOne", "SA-516"));
+            Prop(advanced, "SelectedSearchItem", 3);
+            Assert.Equal(new object[] { 0, false }, new[] { Prop(advanced, "MatchedCount"), Prop(advanced, "ShowMatchedIsEnabled") });
         }
 
         [Fact]

@@ -216,9 +216,9 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CAdvancedSearch
                 else
                     SearchComboBoxFor_LikeOne = model.GetSearchForData(SetSearchForOneSQL());
 
-                // Writes the backing field, not the property, so the old value choice is dropped
-                // without running a match query or raising Notify.
-                _SelectedLikeOneItem = -1;
+                // The old value choice is dropped through the property, so the cached matches,
+                // their count and Show Matches follow the boxes still chosen.
+                SelectedLikeOneItem = -1;
             }
         }
 
@@ -241,7 +241,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CAdvancedSearch
                 else
                     SearchComboBoxFor_LikeTwo = model.GetSearchForData(SetSearchForTwoSQL());
 
-                _SelectedLikeTwoItem = -1;
+                SelectedLikeTwoItem = -1;
             }
         }
 
@@ -264,7 +264,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CAdvancedSearch
                 else
                     SearchComboBoxFor_LikeThree = model.GetSearchForData(SetSearchForThreeSQL());
 
-                _SelectedLikeThreeItem = -1;
+                SelectedLikeThreeItem = -1;
             }
         }
 
@@ -305,7 +305,10 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CAdvancedSearch
                         ShowMatchedIsEnabled = false;
                 }
                 else
+                {
+                    MatchedCount = 0;
                     ShowMatchedIsEnabled = false;
+                }
                 Notify("SelectedLikeOneItem");
             }
         }
@@ -342,7 +345,10 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CAdvancedSearch
                         ShowMatchedIsEnabled = false;
                 }
                 else
+                {
+                    MatchedCount = 0;
                     ShowMatchedIsEnabled = false;
+                }
                 Notify("SelectedLikeTwoItem");
             }
         }
@@ -379,7 +385,10 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CAdvancedSearch
                         ShowMatchedIsEnabled = false;
                 }
                 else
+                {
+                    MatchedCount = 0;
                     ShowMatchedIsEnabled = false;
+                }
                 Notify("SelectedLikeThreeItem");
             }
         }
@@ -847,10 +856,10 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CAdvancedSearch
 
                 // A value is used only when its attribute box is also set. An empty value is
                 // skipped.
-                if (SelectedSearchItem != -1 && !string.IsNullOrEmpty(SearchLikeOne))
+                if (SelectedSearchItem != -1 && !string.IsNullOrEmpty(SearchLikeOne) && SearchComboBoxFor_LikeOne != _None)
                 {
-                    // "(none)" becomes an empty pattern here, so the condition becomes LIKE ''.
-                    // This differs from the Set*SQL builders, which drop the condition instead.
+                    // The "(none)" of a repeated attribute (_None) adds no condition, as in the
+                    // Set*SQL builders. The "(none)" of blank values becomes LIKE ''.
                     if (SearchLikeOne == CS_None)
                         SearchLikeOne = "";
 
@@ -866,7 +875,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CAdvancedSearch
             if (SelectedLikeTwoItem != -1)
             {
                 SearchLikeTwo = EscapeSqlLiteral(SearchComboBoxFor_LikeTwo[SelectedLikeTwoItem]);
-                if (SelectedAndOneItem != -1 && !string.IsNullOrEmpty(SearchLikeTwo))
+                if (SelectedAndOneItem != -1 && !string.IsNullOrEmpty(SearchLikeTwo) && SearchComboBoxFor_LikeTwo != _None)
                 {
                     if (SearchLikeTwo == CS_None)
                         SearchLikeTwo = "";
@@ -882,7 +891,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CAdvancedSearch
             if (SelectedLikeThreeItem != -1)
             {
                 SearchLikeThree = EscapeSqlLiteral(SearchComboBoxFor_LikeThree[SelectedLikeThreeItem]);
-                if (SelectedAndTwoItem != -1 && !string.IsNullOrEmpty(SearchLikeThree))
+                if (SelectedAndTwoItem != -1 && !string.IsNullOrEmpty(SearchLikeThree) && SearchComboBoxFor_LikeThree != _None)
                 {
                     if (SearchLikeThree == CS_None)
                         SearchLikeThree = "";
@@ -1079,7 +1088,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CAdvancedSearch
         private int _SelectedAndTwoItem = -1;
         private Dictionary<int, string> _SearchComboBoxFor_LikeOne = new Dictionary<int, string>();
         /// <summary>
-        /// -1 means no value chosen. Reset directly whenever the attribute in the same box changes.
+        /// -1 means no value chosen. Reset whenever the attribute in the same box changes.
         /// </summary>
         private int _SelectedLikeOneItem = -1;
         private Dictionary<int, string> _SearchComboBoxFor_LikeTwo = new Dictionary<int, string>();
