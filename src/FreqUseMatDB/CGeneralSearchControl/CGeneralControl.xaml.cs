@@ -189,11 +189,11 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
                     }
                 }
             }
-            // The wrap-around covers items before startRow. It is skipped when the first pass
-            // already began at item 0 or 1.
-            if (!bFound && startRow > 0) // if nothing was found, search again from the beginning
+            // The wrap-around covers items up to startRow, so a lone match that is already
+            // selected is found again. It is skipped when the first pass already began at item 0.
+            if (!bFound && startRow >= 0) // if nothing was found, search again from the beginning
             {
-                for (int i = 0; i < startRow; i++)
+                for (int i = 0; i <= startRow; i++)
                 {
                     if (bFromBegin) // only check items beginning with the searching pattern 
                     {
@@ -219,7 +219,8 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
             if (bFound && index >= 0)
             {
                 this.btnFind.IsEnabled = true;
-                this.lvwList.SelectedIndex = index;
+                // index is in the source list; the item itself is selected, as a sort reorders the view.
+                this.lvwList.SelectedItem = listItems[index];
                 this.lvwList.ScrollIntoView(this.lvwList.SelectedItem);
             }
             else
