@@ -68,11 +68,14 @@ namespace BelneLia.EDR.Components.UtilityForms.Base
                     else
                     {
                         File.Copy(sourceDbPath, dbPath);
-                        File.Copy(sourceLogPath, logPath);
+                        // An old log left in the folder is replaced; a missing source log is not copied.
+                        if (File.Exists(sourceLogPath))
+                            File.Copy(sourceLogPath, logPath, true);
                         // Copies are set to Normal so a read-only source does not leave read-only
                         // files behind.
                         File.SetAttributes(dbPath, FileAttributes.Normal);
-                        File.SetAttributes(logPath, FileAttributes.Normal);
+                        if (File.Exists(logPath))
+                            File.SetAttributes(logPath, FileAttributes.Normal);
                     }
                 }
             }

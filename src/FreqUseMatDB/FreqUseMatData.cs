@@ -138,9 +138,8 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
                 if (RegHelper.CheckDir(strCustomizedFolder).Length == 0)
                 {
                     File.Copy(pSer.GetPath() + CS_DAT_MDB_FrequentUseComponents_MDF, strCustomizedFolder);
-                    // File.Copy throws if the log file already exists while the data file was
-                    // missing.
-                    File.Copy(pSer.GetPath() + CS_DAT_MDB_FrequentUseComponents_MDL, strDatabaseName);
+                    // An old log file left there is replaced.
+                    File.Copy(pSer.GetPath() + CS_DAT_MDB_FrequentUseComponents_MDL, strDatabaseName, true);
                     // the mdf file and ldf comes from read only folder, it has read only attributes,
                     // if we don't change the access attribute the copy only can copy this file, but could not
                     // help the program to modify data any more.

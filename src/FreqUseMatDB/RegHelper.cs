@@ -166,17 +166,19 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
             {
                 sLogFile=sCustomizedDBFolder+"\\FrequentUseComponents_log.ldf";
                 sCustomizedDBFolder=sCustomizedDBFolder+"\\FrequentUseComponents.MDF";
-                // The .MDF and its log are copied together, and only when the .MDF is absent.
+                // The .MDF and its log are copied together, and only when the .MDF is absent; an
+                // old log there is replaced.
                 // pSer.GetPath() is joined without a separator, so it must end with one.
                 if (!System.IO.File.Exists(sCustomizedDBFolder))  //if customized file not exist, then create a copy of it
                 {
                     System.IO.File.Copy(pSer.GetPath()+"DAT\\MDF\\FrequentUseComponents.MDF", sCustomizedDBFolder);
-                    System.IO.File.Copy(pSer.GetPath()+"DAT\\MDF\\FrequentUseComponents_log.ldf", sLogFile);                    
+                    System.IO.File.Copy(pSer.GetPath()+"DAT\\MDF\\FrequentUseComponents_log.ldf", sLogFile, true);                    
                 }
 
                 //clear the read-only flag of the files
                 System.IO.File.SetAttributes(sCustomizedDBFolder, FileAttributes.Normal);
-                System.IO.File.SetAttributes(sLogFile, FileAttributes.Normal);
+                if (System.IO.File.Exists(sLogFile))
+                    System.IO.File.SetAttributes(sLogFile, FileAttributes.Normal);
                 
             }
             else

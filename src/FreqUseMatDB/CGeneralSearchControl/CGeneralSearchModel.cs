@@ -630,7 +630,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
                if (!File.Exists(dbpath))
                {//JIRA-7343: Added Exists() check
                   File.Copy(mService.GetPath() + C_DAT_MDB_FrequentUseComponents_MDF, dbpath);
-                  File.Copy(mService.GetPath() + C_DAT_MDB_FrequentUseComponents_MDL, ConfigHelper.GetConfigHeper().SettingsSection.Settings.CustomizedDatabaseFolder + C_FrequentUseComponents_MDL);
+                  File.Copy(mService.GetPath() + C_DAT_MDB_FrequentUseComponents_MDL, ConfigHelper.GetConfigHeper().SettingsSection.Settings.CustomizedDatabaseFolder + C_FrequentUseComponents_MDL, true);
                   File.SetAttributes(dbpath, FileAttributes.Normal);
                   File.SetAttributes(ConfigHelper.GetConfigHeper().SettingsSection.Settings.CustomizedDatabaseFolder + C_FrequentUseComponents_MDL, FileAttributes.Normal);
                }
