@@ -874,9 +874,10 @@ namespace BelneLia.EDR.Components.UtilityForms.UnitsMaintenance
 
         private void txtEqu_KeyUp()
         {
-            // A box that holds only the decimal separator is a number still being typed, so
-            // nothing is written until it holds more.
-            if (string.IsNullOrWhiteSpace(txtEquText) || txtEquText == GetSystemDecimalSymbol())
+            // A box that holds only the decimal separator, a minus sign or other text that is not
+            // yet a number is a number still being typed, so nothing is written until it is one.
+            double equivalent;
+            if (string.IsNullOrWhiteSpace(txtEquText) || txtEquText == GetSystemDecimalSymbol() || !double.TryParse(txtEquText, out equivalent))
             {
                 return;
             }
@@ -895,7 +896,7 @@ namespace BelneLia.EDR.Components.UtilityForms.UnitsMaintenance
                 selectedIndex = rTable.Rows.Cast<DataRow>().Select(x => x["Unit"].ToString()).ToList().IndexOf(dbcUnitText);
             }
             // The text is assigned straight to the column, so DataTable converts it to the column
-            // type. Input that cannot be converted throws here.
+            // type.
             rTable.Rows[selectedIndex]["Equivalent Value"] = txtEquText;
             DatabaseManager.DatabaseHelper2.Instance.UpdateTableInDatabase("tbl" + dbcCategorySelectedItem, mUOMDatabase, rTable, true);
 
@@ -903,7 +904,9 @@ namespace BelneLia.EDR.Components.UtilityForms.UnitsMaintenance
         }
         private void txtDecimal_KeyUp()
         {
-            if (string.IsNullOrWhiteSpace(txtDecimalText))
+            // Text that is not a whole number is not written.
+            int decimals;
+            if (string.IsNullOrWhiteSpace(txtDecimalText) || !int.TryParse(txtDecimalText, out decimals))
             {
                 return;
             }

@@ -62,6 +62,10 @@ namespace UtilityForms.Tests
             DataRow yd = Table("tblLength").Rows.Cast<DataRow>().Single(r => (string)r["Unit"] == "yd");
             Assert.Equal(5, yd["ID"]);
             Assert.Equal(0.9144, yd["Equivalent Value"]);
+            // A number still being typed ("-") is not written.
+            vm.txtEquText = "-";
+            vm.txtEqu_KeyUpCommand.Execute(null);
+            Assert.Equal(0.9144, Table("tblLength").Rows[3]["Equivalent Value"]);
             Assert.True(vm.cmdRemoveIsEnabled);
 
             vm.dblCategorySelectedItem = "Length";
@@ -94,6 +98,9 @@ namespace UtilityForms.Tests
             Assert.False(vm.txtEquIsEnabled);
             Assert.False(vm.cmdRemoveIsEnabled);
             vm.txtDecimalText = "3";
+            vm.txtDecimal_KeyUpCommand.Execute(null);
+            Assert.Equal(3, Table("tblTemperature").Rows[2]["Decimal"]);
+            vm.txtDecimalText = "-";
             vm.txtDecimal_KeyUpCommand.Execute(null);
             Assert.Equal(3, Table("tblTemperature").Rows[2]["Decimal"]);
 
