@@ -2696,7 +2696,8 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
 
             // The service stores the spec type as a short key, and the config stores the same
             // value as an int.
-            Service.NozzleSizeSpecType = (short)NozzleSizeSpecType.Selection.KeyInServer;
+            // With no combo or no selection (the list could not be read), the service keeps its type.
+            Service.NozzleSizeSpecType = (short)(NozzleSizeSpecType?.Selection?.KeyInServer ?? Service.NozzleSizeSpecType);
             SettingsSection.Settings.NozzleSizeSpecType = (int)Service.NozzleSizeSpecType;
         }
 
@@ -3139,8 +3140,9 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
             int year;
             // The four-letter "ASME" prefix is removed before parsing. "ASME" followed by digits
             // yields that year. "Old ASME" leaves " ASME", which does not parse, so 0 is stored,
-            // matching the year-0 label.
-            if (int.TryParse(AsmeMatDBs.FirstOrDefault(x => x.Equals(SelectedAsmeMatDB)).Remove(0, 4), out year))
+            // matching the year-0 label. With nothing selected (the service year is not listed),
+            // the service keeps its year.
+            if (int.TryParse((AsmeMatDBs.FirstOrDefault(x => x.Equals(SelectedAsmeMatDB)) ?? "ASME" + Service.ASMEMatYear).Remove(0, 4), out year))
             {
                 Service.ASMEMatYear = year;
             }

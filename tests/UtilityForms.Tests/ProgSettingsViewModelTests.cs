@@ -149,6 +149,19 @@ namespace UtilityForms.Tests
         }
 
         [Fact]
+        public void Ok_WithAnUnlistedAsmeYearAndNoUtilitiesApp_KeepsTheServiceYearAndNozzleType()
+        {
+            _service.ASMEMatYear = 2021;
+            _service.Apps.Remove("UTILITIES");
+            var vm = new ProgSettingsViewModel(_service);
+            Assert.Null(vm.SelectedAsmeMatDB);
+            vm.OKCommand.Execute(null);
+
+            Assert.Equal(2021, _service.ASMEMatYear);
+            Assert.Equal(2, _service.NozzleSizeSpecType);
+        }
+
+        [Fact]
         public void ClearTempFiles_EmptiesTheServiceTempFolder()
         {
             string temp = Directory.CreateDirectory(Path.Combine(_root, "Temp", "Run1")).Parent.FullName;
