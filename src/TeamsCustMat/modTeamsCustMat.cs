@@ -161,12 +161,13 @@ namespace BelneLia.EDR.Components.UtilityForms.TeamsCustMat
             string ret = String.Empty;
             bool bResult = false;
 
-            // For a number with no entry mat stays null, and the mat.isSpecified access below
-            // throws into the outer catch, which logs it and returns an empty string.
-            customMaterials.TryGetValue(MatNum, out mat);
-
             try
             {
+                // For a number with no entry, or no dictionary because the static constructor
+                // failed, the access below throws into the outer catch, which logs it and returns
+                // an empty string.
+                customMaterials.TryGetValue(MatNum, out mat);
+
                 // A material that already has values is not asked for again unless the
                 // ShowSpecCustMat setting is on.
                 if (mat.isSpecified && BelneLia.EDR.Components.Configuration.ConfigHelper.GetConfigHeper().SettingsSection.Settings.ShowSpecCustMat == 0)
