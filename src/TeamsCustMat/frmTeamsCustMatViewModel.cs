@@ -122,8 +122,8 @@ namespace BelneLia.EDR.Components.UtilityForms.TeamsCustMat
 
             CaptionMaterialNumber = Resources.Localization.UtilityForms.lbl_MaterialNumber;
             CaptionShowSpecCustMat = Resources.Localization.UtilityForms.lbl_ShowSpecCustMat;
-            // The buttons get the label keys themselves ("OK", "Cancel") as captions and not a
-            // looked-up translation.
+            // The buttons get the label keys themselves ("OK", "Cancel") as captions until
+            // GetTeamsMatSpec sets the looked-up translations.
             BtnOKCaption = LabelOK;
             BtnCancelCaption = LabelCancel;
 

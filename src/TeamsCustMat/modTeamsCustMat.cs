@@ -196,6 +196,8 @@ namespace BelneLia.EDR.Components.UtilityForms.TeamsCustMat
                                 frm = new frmTeamsCustMat();
                                 frmTeamsCustMatViewModel viewModel = new frmTeamsCustMatViewModel(Utility);
                                 viewModel.TeamsCustMatCaption = Service.GetLabel(frmTeamsCustMatViewModel.LabelKeyAppName, frmTeamsCustMatViewModel.LabelTeamsCustMat, Service.Language);
+                                viewModel.BtnOKCaption = Service.GetLabel(frmTeamsCustMatViewModel.LabelKeyAppName, frmTeamsCustMatViewModel.LabelOK, Service.Language);
+                                viewModel.BtnCancelCaption = Service.GetLabel(frmTeamsCustMatViewModel.LabelKeyAppName, frmTeamsCustMatViewModel.LabelCancel, Service.Language);
                                 viewModel.LabelMaterialCost = MatPrice + " ( " + Service.GetLabel(frmTeamsCustMatViewModel.LabelKeyAppName, frmTeamsCustMatViewModel.LabelTube, Service.Language) + " " + TubePrice + " )";
                                 viewModel.LabelMaterialDensity = MatDenUnit;
                                 viewModel.LabelMaterialNumber = MatNum.ToString();
