@@ -169,8 +169,7 @@ namespace BelneLia.EDR.Components.UtilityForms.RunStatus
             set
             {
                 _AppName = value;
-                // The change notice is raised as "AppName", but the property is named ApplName.
-                Notify("AppName");
+                Notify("ApplName");
             }
         }
 
@@ -295,8 +294,8 @@ namespace BelneLia.EDR.Components.UtilityForms.RunStatus
             string title = "Heat Exchanger Mechanical Design" + "                                 " + _AppName + " 8.8" + "         ";
             string filename = "File: " + _Service.Filename;
             string recapfile;
-            // This uses _App, which stays null unless Application was set.
-            recapfile = _App.RecapFileNames;
+            // _App stays null unless Application was set; the names are then null.
+            recapfile = _App?.RecapFileNames;
 
             string current = "Date: " + DateTime.Now.Date.ToShortDateString() + "           Time: " + DateTime.Now.ToLongTimeString();
 
@@ -325,6 +324,10 @@ namespace BelneLia.EDR.Components.UtilityForms.RunStatus
             PrintDialog print = new PrintDialog();
 
             print.UserPageRangeEnabled = true;
+            if (print.ShowDialog() != true)
+            {
+                return false;
+            }
 
             // The case file name is used as the print job description.
             print.PrintDocument(((IDocumentPaginatorSource)flowDoc).DocumentPaginator, _Service.Filename);
