@@ -98,9 +98,9 @@ namespace BelneLia.EDR.Components.UtilityForms.TransferAppDialog {
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void buttonClicked(object sender, RoutedEventArgs e) {
-            // A checked cleanup box takes priority over the chosen radio button, so it always
-            // gives CleanTransfer.
-            if (CleanUpCheckBox.IsChecked.Value) {
+            // A checked cleanup box gives CleanTransfer only while it is enabled, that is while
+            // Transfer is the chosen radio button.
+            if (CleanUpCheckBox.IsChecked.Value && CleanUpCheckBox.IsEnabled) {
                 Setting = TransferSettings.CleanTransfer;
             }
             else {
