@@ -18,9 +18,9 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // Returns the parameter's number whatever the incoming value is, so a checked
-            // radio-style control writes its own id back.
-            return int.Parse((string)parameter);
+            // A checked radio-style control writes its own id back; an unchecked one writes
+            // nothing, so it does not overwrite the newly chosen id.
+            return Equals(value, true) ? int.Parse((string)parameter) : Binding.DoNothing;
         }
     }
 }
