@@ -35,9 +35,9 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
                 return;
             }
 
-            // The untrimmed text is returned even though validation trimmed it.
-            strName = txtName.Text;
-            strLink = txtLink.Text;
+            // The text is returned trimmed, as validation checked it.
+            strName = txtName.Text.Trim();
+            strLink = txtLink.Text.Trim();
             DialogResult = true;
             Close();
         }

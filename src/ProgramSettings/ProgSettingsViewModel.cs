@@ -570,6 +570,8 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
                         File.Delete(filePath);
                         img.Save(filePath, ImageFormat.Png);
                     }
+
+                    img.Dispose();
                 }
 
                 FileNameText = filePath;
@@ -2848,7 +2850,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
         /// <summary>
         /// The member for the SizeText property.
         /// </summary>
-        private string _SizeText = "1";
+        private string _SizeText;
 
         public string SizeText
         {
