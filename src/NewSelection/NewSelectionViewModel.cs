@@ -1,4 +1,3 @@
-using System;
 using System.Windows.Controls;
 using System.Windows.Input;
 using BelneLia.EDR.Infrastructure.ApplicationMenuControls;
@@ -6,7 +5,6 @@ using BelneLia.Visualisation.Controls.Support.Commands;
 using BelneLia.EDR.Components.UtilityForms.Base;
 using BelneLia.EDR.Infrastructure.Commands;
 using BelneLia.EDR.Infrastructure.Interfaces;
-using ATVInterfacesVB;
 
 #nullable enable
 namespace BelneLia.EDR.Components.UtilityForms.NewSelection
@@ -71,15 +69,14 @@ namespace BelneLia.EDR.Components.UtilityForms.NewSelection
                 }
             }
 
-            // No checked box leaves an empty string and Substring throws (OK is disabled then); the
-            // error and any command failure are logged and shown.
+            // No checked box leaves an empty string and Substring throws; the empty catch swallows
+            // it and any command failure.
             try
             {
                 ((RelayActionCommand<string>)EDRDocument.ApplicationCommand).Execute(parameter.Substring(0, parameter.Length - 1));
             }
-            catch (Exception ex)
+            catch
             {
-                ExceptionHelper.Log(ex, "Aspen EDR", "NewSelectionViewModel.ExecuteCreateCommand", true);
             }
 
             // Boxes are unchecked afterwards so reopening starts clear; every child must be an
