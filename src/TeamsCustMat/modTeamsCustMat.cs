@@ -161,12 +161,13 @@ namespace BelneLia.EDR.Components.UtilityForms.TeamsCustMat
             string ret = String.Empty;
             bool bResult = false;
 
-            // For a number with no entry mat stays null, and the mat.isSpecified access below
-            // throws into the outer catch, which logs it and returns an empty string.
-            customMaterials.TryGetValue(MatNum, out mat);
-
             try
             {
+                // For a number with no entry, or no dictionary because the static constructor
+                // failed, the access below throws into the outer catch, which logs it and returns
+                // an empty string.
+                customMaterials.TryGetValue(MatNum, out mat);
+
                 // A material that already has values is not asked for again unless the
                 // ShowSpecCustMat setting is on.
                 if (mat.isSpecified && BelneLia.EDR.Components.Configuration.ConfigHelper.GetConfigHeper().SettingsSection.Settings.ShowSpecCustMat == 0)
@@ -195,6 +196,8 @@ namespace BelneLia.EDR.Components.UtilityForms.TeamsCustMat
                                 frm = new frmTeamsCustMat();
                                 frmTeamsCustMatViewModel viewModel = new frmTeamsCustMatViewModel(Utility);
                                 viewModel.TeamsCustMatCaption = Service.GetLabel(frmTeamsCustMatViewModel.LabelKeyAppName, frmTeamsCustMatViewModel.LabelTeamsCustMat, Service.Language);
+                                viewModel.BtnOKCaption = Service.GetLabel(frmTeamsCustMatViewModel.LabelKeyAppName, frmTeamsCustMatViewModel.LabelOK, Service.Language);
+                                viewModel.BtnCancelCaption = Service.GetLabel(frmTeamsCustMatViewModel.LabelKeyAppName, frmTeamsCustMatViewModel.LabelCancel, Service.Language);
                                 viewModel.LabelMaterialCost = MatPrice + " ( " + Service.GetLabel(frmTeamsCustMatViewModel.LabelKeyAppName, frmTeamsCustMatViewModel.LabelTube, Service.Language) + " " + TubePrice + " )";
                                 viewModel.LabelMaterialDensity = MatDenUnit;
                                 viewModel.LabelMaterialNumber = MatNum.ToString();
