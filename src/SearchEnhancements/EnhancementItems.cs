@@ -110,15 +110,15 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchEnhancements
                     {
                         if (item != senderItem)
                         {
-                            // Each uncheck raises IsCheckedChanged again; those calls take the
-                            // else branch and set CheckedItem to null, so CheckedItem is assigned
+                            // Each uncheck raises IsCheckedChanged again; the one of the earlier
+                            // checked item sets CheckedItem to null, so CheckedItem is assigned
                             // last.
                             item.IsChecked = false;
                         }
                     }
                     CheckedItem = senderItem;
                 }
-                else
+                else if (senderItem == CheckedItem)
                 {
                     CheckedItem = null;
                 }

@@ -294,9 +294,9 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchEnhancements
 
             for (var k = 0; k < CurrentDataGrid.Columns.Count; k++)
             {
-                var xValue = GetIntValue(CurrentDataGrid.GetCellValue(CurrentDataGrid.Source[0], k));
-                var yValue = GetIntValue(CurrentDataGrid.GetCellValue(CurrentDataGrid.Source[1], k));
-                var fValue = GetIntValue(CurrentDataGrid.GetCellValue(CurrentDataGrid.Source[2], k));
+                var xValue = GetDoubleValue(CurrentDataGrid.GetCellValue(CurrentDataGrid.Source[0], k));
+                var yValue = GetDoubleValue(CurrentDataGrid.GetCellValue(CurrentDataGrid.Source[1], k));
+                var fValue = GetDoubleValue(CurrentDataGrid.GetCellValue(CurrentDataGrid.Source[2], k));
                 if (!(xValue.HasValue || yValue.HasValue || fValue.HasValue))
                 {
                     break;
@@ -327,9 +327,9 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchEnhancements
 
             for (var k = 0; k < CurrentDataGrid.Columns.Count; k++)
             {
-                var xValue = GetIntValue(CurrentDataGrid.GetCellValue(CurrentDataGrid.Source[0], k));
-                var yValue = GetIntValue(CurrentDataGrid.GetCellValue(CurrentDataGrid.Source[1], k));
-                var fValue = GetIntValue(CurrentDataGrid.GetCellValue(CurrentDataGrid.Source[2], k));
+                var xValue = GetDoubleValue(CurrentDataGrid.GetCellValue(CurrentDataGrid.Source[0], k));
+                var yValue = GetDoubleValue(CurrentDataGrid.GetCellValue(CurrentDataGrid.Source[1], k));
+                var fValue = GetDoubleValue(CurrentDataGrid.GetCellValue(CurrentDataGrid.Source[2], k));
                 if (!(xValue.HasValue || yValue.HasValue || fValue.HasValue))
                 {
                     break;
@@ -355,15 +355,15 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchEnhancements
             return dataTable;
         }
 
-        private int? GetIntValue(object obj)
+        private double? GetDoubleValue(object obj)
         {
             if (obj == null)
             {
                 return null;
             }
 
-            int result;
-            return int.TryParse(obj.ToString(), out result) ? (int?)result : null;
+            double result;
+            return double.TryParse(obj.ToString(), out result) ? (double?)result : null;
         }
 
         private void UpdateData(ExchangerSide side, int internalId)

@@ -42,6 +42,8 @@ namespace UtilityForms.Tests
             Assert.Equal(new[] { "Fluted", "Knurled" }, vm.AllEnhancements.Select(i => i.Name));
             Assert.True(vm.SelectedItem.IsChecked);
             Assert.Equal("S2", vm.SelectedItem.Id);
+            vm.AllEnhancements[0].IsChecked = false;   // another item, already unchecked
+            Assert.Equal("S2", vm.SelectedItem.Id);
             Assert.Equal(new object[] { "100", "3", "7" }, vm.DataSheet.Cast<System.Data.DataRowView>().Select(r => r[0]));
 
             vm.SelectedSide = ExchangerSide.Tube;
@@ -97,6 +99,16 @@ namespace UtilityForms.Tests
             vm.Dispose();
             Assert.Equal(2, vm.AllEnhancements.Count);
             Assert.Null(vm.GetResult().ShellID);
+        }
+
+        [Fact]
+        public void Edit_SavesFractionalFactors()
+        {
+            var vm = Launch(ExchangerSide.Shell, 2, 0);
+            vm.DataSheet[0][0] = "100.5"; vm.DataSheet[1][0] = "0.25"; vm.DataSheet[2][0] = "1.5";
+            vm.EditCommand.Execute(null);
+            var data = new Enhancements(tab.App.ATVService as IATVService).GetEnhancementDataItems(ExchangerSide.Shell, 2);
+            Assert.Equal(new[] { "100.5:0.25:1.5", "200:4:8" }, data.Select(d => d.Re + ":" + d.Co + ":" + d.F));
         }
 
         [Fact]
