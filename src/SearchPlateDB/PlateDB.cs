@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Data;
 using System.Globalization;
 using System.IO;
-using System.Text.RegularExpressions;
 using ATVInterfacesVB;
 using BelneLia.EDR.Components.UtilityForms.Base;
 using DatabaseManager;
@@ -128,10 +127,12 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchPlateDB
                 // MDF will always exist - however, if blank it wont have any data, so Manufacturer rows will be 0
                 if (File.Exists(plateUserDataBase))
                 {
+                    // The user databank numbers its manufacturers itself, so its plates are found by
+                    // the manufacturer's name.
                     conditions = new List<KeyValuePair<string, object>>();
-                    conditions.Add(new KeyValuePair<string, object>("@manufacturerID", manufacturerID));
+                    conditions.Add(new KeyValuePair<string, object>("@manufacturerName", manufacturername));
 
-                    foreach (DataRow platerow in DatabaseHelper2.Instance.GetDataTableUsingParameters("Plates", @"SELECT * FROM Plates WHERE ManufacturerID=@manufacturerID order by PlateID", conditions, plateUserDataBase).Rows)
+                    foreach (DataRow platerow in DatabaseHelper2.Instance.GetDataTableUsingParameters("Plates", @"SELECT * FROM Plates WHERE ManufacturerID IN (SELECT ManufacturerID FROM Manufacturers WHERE ManufacturerName=@manufacturerName) order by PlateID", conditions, plateUserDataBase).Rows)
                     {
                         var s = Convert.ToString(platerow["PlateCode"]);
                         // As with manufacturers, the check uses the bare code, so a plate code
@@ -145,14 +146,12 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchPlateDB
                 }
             }
             #region Both Default MDF and UserPlateDB exist
-            if (File.Exists(plateUserDataBase))
+            // A manufacturer of the default databank has its user plates listed above already.
+            if (mdfTable.Rows.Count == 0 && File.Exists(plateUserDataBase))
             {
-                // Regular Expression added to replace any characters such as ' or the * marker,
-                // allowing the plate database to correctly display user plates as well as default plates
-                manufacturername = Regex.Replace(manufacturername, "[^A-Za-z0-9- ]", "");
-                // This runs even when the default databank found the manufacturer, so user plates
-                // may be gathered twice. A "*"-prefixed code is not caught by the Contains check
-                // on the bare code.
+                // The * marker is removed, allowing the plate database to correctly display user
+                // plates as well as default plates
+                manufacturername = manufacturername.TrimStart('*');
                 mdfTable = DatabaseHelper2.Instance.GetFilteredDataTable("Manufacturers", "ManufacturerName", manufacturername, plateUserDataBase);
                 if (mdfTable.Rows.Count != 0)
                 {
@@ -181,20 +180,25 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchPlateDB
         /// </summary>
         public void FillResult(int manufacturerID, string plate, SearchPlateDBResult result, ref bool isUser)
         {
-            // manufacturerID only guards this call; the lookup itself is by plate code alone.
+            // manufacturerID only guards this call; the plate is looked up by its code among the
+            // plates of the manufacturer named in the result.
             if (manufacturerID < 1 || string.IsNullOrEmpty(plate) || result == null)
                 return;
 
             var isuserdb = false;
-            // Regular Expression added to replace any characters such as ' or the * marker,
-            // allowing the plate database to correctly display user plates as well as default plates
-            plate = Regex.Replace(plate, "[^A-Za-z0-9- ]", "");
-            var plateTable = DatabaseHelper2.Instance.GetFilteredDataTable("Plates", "PlateCode", plate, "");
-            //If when doing the normal database search no results are found, then the default DB is empty
+            // The * marker is removed, allowing the plate database to correctly display user plates
+            // as well as default plates
+            plate = plate.TrimStart('*');
+            var conditions = new List<KeyValuePair<string, object>>();
+            conditions.Add(new KeyValuePair<string, object>("@plateCode", plate));
+            conditions.Add(new KeyValuePair<string, object>("@manufacturerName", result.Manufacturer?.TrimStart('*')));
+            const string plateQuery = @"SELECT * FROM Plates WHERE PlateCode=@plateCode AND ManufacturerID IN (SELECT ManufacturerID FROM Manufacturers WHERE ManufacturerName=@manufacturerName)";
+            var plateTable = DatabaseHelper2.Instance.GetDataTableUsingParameters("Plates", plateQuery, conditions, "");
+            //If when doing the normal database search no results are found, then the plate is a user plate
             //In which case the search needs to be conducted on the userDB - hence the below if statement
             if (plateTable.Rows.Count == 0)
             {
-                plateTable = DatabaseHelper2.Instance.GetFilteredDataTable("Plates", "PlateCode", plate, plateUserDataBase);
+                plateTable = DatabaseHelper2.Instance.GetDataTableUsingParameters("Plates", plateQuery, conditions, plateUserDataBase);
                 isuserdb = true;
             }
             isUser = isuserdb;
@@ -228,7 +232,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchPlateDB
                 FillUnitStream(unitSystem, result);
 
             var plateID = Convert.ToInt32(plateRow["PlateID"]);
-            FillAngles(plateID, result);
+            FillAngles(plateID, isuserdb, result);
         }
         #endregion
 
@@ -260,19 +264,13 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchPlateDB
         /// Angles for the default databank go into both lists. User databank angles go only into
         /// Angles with a "*" prefix, and the view model then builds otherangles from them.
         /// </summary>
-        private void FillAngles(int plateID, SearchPlateDBResult result)
+        private void FillAngles(int plateID, bool isuserdb, SearchPlateDBResult result)
         {
             if (result == null || result.Angles == null)
                 return;
             result.Angles.Clear();
             result.otherangles.Clear();
-            var isuserdb = false;
-            var table = DatabaseHelper2.Instance.GetFilteredDataTable("ChevronAngles","PlateID", plateID, "");
-            if (table.Rows.Count == 0)
-            {
-                table = DatabaseHelper2.Instance.GetFilteredDataTable("ChevronAngles", "PlateID", plateID, plateUserDataBase);
-                isuserdb = true;
-            }
+            var table = DatabaseHelper2.Instance.GetFilteredDataTable("ChevronAngles","PlateID", plateID, isuserdb ? plateUserDataBase : "");
             foreach (DataRow row in table.Rows)
             {
                 // Parsed and formatted again so the text follows the current culture's number
