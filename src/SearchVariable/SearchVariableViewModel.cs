@@ -555,7 +555,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
                                         // added as candidates.
                                         if (EDRControlHelper.IsNum(strToDo))
                                         {
-                                            strToDo = Uoms.Trim_Renamed(EDRControlHelper.CDouble(strToDo), (short)decPlace, false) + arr.get_Text2(row, set);
+                                            strToDo = (Uoms != null ? Uoms.Trim_Renamed(EDRControlHelper.CDouble(strToDo), (short)decPlace, false) : strToDo) + arr.get_Text2(row, set);
                                         }
                                         else
                                         {

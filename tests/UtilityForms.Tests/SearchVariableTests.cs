@@ -68,5 +68,16 @@ namespace UtilityForms.Tests
             Assert.False(Match("TempI", temp));
             Assert.True(Match("TempIn", temp));
         }
+
+        [Fact]
+        public void Match_ResultArrayValues_OfATypeWithNoUnit()
+        {
+            var app = new ATVApp(_Service, "Shell") { NumberOfStreams = 1 };
+            app.AddArray("NumberOfCurves", "", "", 1);
+            var duty = new ATVArray(_Service, "DutyOut", "", "", "12.5", "40") { SizePerSet = 2 };
+            var vm = new SearchVariableViewModel(app, null);
+            var isMatch = typeof(SearchVariableViewModel).GetMethod("IsMatch", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.True((bool)isMatch.Invoke(vm, new object[] { "40", duty, true }));
+        }
     }
 }
