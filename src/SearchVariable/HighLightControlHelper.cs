@@ -39,10 +39,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
                 return;
             }
 
-            if (_HighLightControls.Count > 0)
-            {
-                ClearHighLightControls();
-            }
+            ClearHighLight();
 
             FormViewModel = formViewModel;
             TabPosition = tabPosition;
@@ -61,12 +58,9 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
                 return;
             }
 
-            // An earlier cell highlight is cleared even if this call then finds no matching
-            // comment and highlights nothing.
-            if (_ExcelSheet != null)
-            {
-                ClearHighLightCells();
-            }
+            // An earlier highlight of cells or controls is cleared even if this call then finds no
+            // matching comment and highlights nothing.
+            ClearHighLight();
 
             List<string> comments = excelSheet.GetComments();
             if (comments == null || comments.Count == 0)

@@ -47,8 +47,9 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
         }
 
         /// <summary>
-        /// Only a true value (the button being checked) picks an option; false or an unknown
-        /// parameter gives Undefined.
+        /// Only a true value (the button being checked) picks an option; false (the button being
+        /// unchecked as another one is checked) leaves the option as it is, and an unknown parameter
+        /// gives Undefined.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter,
                                   CultureInfo culture) //bool to enum
@@ -56,6 +57,8 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
             if (value == null)
                 return SearchInOption.Undefined;
             var val = (bool)value;
+            if (!val)
+                return Binding.DoNothing;
             var para = parameter.ToString();
             if (val == true && para == SearchInOptionConverter.StrAll)
             {
