@@ -250,6 +250,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
                 if (formView == null)
                 {
                     LoadFormView(_Model.SelectedVariableItem.FormName, RegionNames.GetRegionNameByApp(_Model.App.Name));
+                    return;
                 }
                 HighLightVariable(formView);
                 ImplementGoto();
@@ -323,7 +324,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
 
         private void HighLightControls(FormViewModelBase formViewModel)
         {
-            var tabVM = formViewModel.SelectedTab.TabViewModel;
+            var tabVM = formViewModel.TabsInForm[_Model.SelectedVariableItem.TabPosition].TabViewModel;
             if (tabVM == null)
             {
                 return;
@@ -471,6 +472,9 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
             formView = _Model.RegionManager.Regions[regionKey].GetView(formKey) as FormView;
             if (formView == null)
             {
+                // Nothing will call FormView_Loaded: the preview or the Go to ends here.
+                _IsGoto = false;
+                UpdateViewFinished(PreViewFailedMsg);
                 return;
             }
 
@@ -579,6 +583,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
             var loadPropertyViewParam = GetLoadPropertyViewParameter();
             if (loadPropertyViewParam == null)
             {
+                UpdateViewFinished(PreViewFailedMsg);
                 return;
             }
 
@@ -586,6 +591,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
             var formView = param.View;
             if (formView == null)
             {
+                UpdateViewFinished(PreViewFailedMsg);
                 return;
             }
             if (param.IsLoaded)
