@@ -42,13 +42,13 @@ namespace BelneLia.EDR.Components.UtilityForms
         }
 
         /// <summary>
-        /// Each launch hooks the parent Closing event again, so the handler can run more than once
-        /// per close.
+        /// Each launch hooks the parent Closing event once, taking off an earlier hook first.
         /// </summary>
         public void Launch(IUnityContainer container, IATVApp app, IRegionManager regionManager)
         {
             if (_Parent != null)
             {
+                _Parent.Closing -= _Parent_Closing;
                 _Parent.Closing += _Parent_Closing;
             }
 
@@ -84,7 +84,7 @@ namespace BelneLia.EDR.Components.UtilityForms
 
         void _Parent_Closing(object sender, CancelEventArgs e)
         {
-            if (IsViewShowing || _View != null)
+            if (IsViewShowing && _View != null)
             {
                 _View.Close();
             }

@@ -48,8 +48,9 @@ namespace BelneLia.EDR.Components.UtilityForms
         {
             if (_Parent != null)
             {
-                // Subscribes again on every launch, so one parent close can run the handler
-                // several times.
+                // An earlier subscription is taken off first, so one parent close runs the
+                // handler once.
+                _Parent.Closing -= _Parent_Closing;
                 _Parent.Closing += _Parent_Closing;
             }
 
@@ -84,7 +85,7 @@ namespace BelneLia.EDR.Components.UtilityForms
 
         void _Parent_Closing(object sender, CancelEventArgs e)
         {
-            if (IsViewShowing || _View != null)
+            if (IsViewShowing && _View != null)
             {
                 _View.Close();
             }
