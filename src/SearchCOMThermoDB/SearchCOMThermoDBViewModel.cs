@@ -16,7 +16,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchCOMThermoDB
             : base(model)
         {
             // The search-by choice of the last time is restored, which fills the list.
-            _WinTitle = bb.GetLabel(bb.C_SearchChemComp);
+            _WinTitle = _BaseModel.GetLabel(_BaseModel.C_SearchChemComp);
             this.SearchBySelectedIndex = Settings.Default.COMThermoDBSearchingByIndex;
         }
 
@@ -27,7 +27,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchCOMThermoDB
         {
             base.OnLookingForTextPropertyChanged();
 
-            bb.UpdateCurrentCompList(this.DataBankSelectedIndex,
+            _BaseModel.UpdateCurrentCompList(this.DataBankSelectedIndex,
                                      this.SearchBySelectedIndex,
                                      this.LookingForText);
         }

@@ -118,13 +118,13 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchCompDBBase
     public class SearchCompDBViewModelBase : DependencyObject
     {
         #region Filed
-        protected SearchComponentModelBase bb;
+        protected SearchComponentModelBase _BaseModel;
         protected string _WinTitle = string.Empty;
         #endregion
         #region Contraction
         public SearchCompDBViewModelBase(SearchComponentModelBase model)
         {
-            bb = model;
+            _BaseModel = model;
             // The model must be loaded before construction. Selecting the first row here lets Add
             // work immediately.
             if(CurrentCompList.Count!=0)
@@ -138,17 +138,17 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchCompDBBase
         }
         public string LblTypeFewLettersCaption
         {
-            get { return bb.GetLabel(bb.C_TypeFewLetters); }
+            get { return _BaseModel.GetLabel(_BaseModel.C_TypeFewLetters); }
         }
         public string LblClickListCaption
         {
-            get { return bb.GetLabel(bb.C_ClickList); }
+            get { return _BaseModel.GetLabel(_BaseModel.C_ClickList); }
         }
         public string LblSearchByCaption
         {
             get
             {
-                string temp = bb.GetLabel(bb.C_SearchBy);
+                string temp = _BaseModel.GetLabel(_BaseModel.C_SearchBy);
                 if (!string.IsNullOrEmpty(temp))
                 {
                     temp = temp + ":";
@@ -160,7 +160,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchCompDBBase
         {
             get
             {
-                string temp = bb.GetLabel(bb.C_DataBank);
+                string temp = _BaseModel.GetLabel(_BaseModel.C_DataBank);
                 if (!string.IsNullOrEmpty(temp))
                 {
                     temp = temp + ":";
@@ -170,25 +170,25 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchCompDBBase
         }
         public string LblSelectedCaption
         {
-            get { return bb.SelectedCaption; }
+            get { return _BaseModel.SelectedCaption; }
         }
 
 
         public string BtnAddCaption
         {
-            get { return bb.C_Add; }
+            get { return _BaseModel.C_Add; }
         }
         public string BtnRemoveCaption
         {
-            get { return bb.C_Remove; }
+            get { return _BaseModel.C_Remove; }
         }
         public string BtnOKCaption
         {
-            get { return bb.GetLabel(bb.C_OK); }
+            get { return _BaseModel.GetLabel(_BaseModel.C_OK); }
         }
         public string BtnCancelCaption
         {
-            get { return bb.GetLabel(bb.C_Cancel); }
+            get { return _BaseModel.GetLabel(_BaseModel.C_Cancel); }
         }
         /// <summary>
         /// These need HeaderList to hold at least three entries. The ID column is optional and gets
@@ -196,41 +196,41 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchCompDBBase
         /// </summary>
         public string NameHeader
         {
-            get { return bb.HeaderList[0]; }
+            get { return _BaseModel.HeaderList[0]; }
         }
         public string FormulaHeader
         {
-            get { return bb.HeaderList[1]; }
+            get { return _BaseModel.HeaderList[1]; }
         }
         public string MWHeader
         {
-            get { return bb.HeaderList[2]; }
+            get { return _BaseModel.HeaderList[2]; }
         }
         public string IDHeader
         {
             get 
             {
-                if (bb.HeaderList.Count < 4) 
+                if (_BaseModel.HeaderList.Count < 4) 
                     return string.Empty;
-                return bb.HeaderList[3]; 
+                return _BaseModel.HeaderList[3]; 
             }
         }
 
         public List<string> SearchByList
         {
-            get { return bb.SearchByList; }
+            get { return _BaseModel.SearchByList; }
         }
         public List<string> DataBankList
         {
-            get { return bb.DataBankList; }
+            get { return _BaseModel.DataBankList; }
         }
         public CompInfoList CurrentCompList
         {
-            get { return bb.CurrentCompList; }
+            get { return _BaseModel.CurrentCompList; }
         }
         public CompInfoList SelectedCompList
         {
-            get { return bb.SelectedCompList; }
+            get { return _BaseModel.SelectedCompList; }
         }
 
         #endregion
@@ -250,7 +250,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchCompDBBase
             {
                 // Duplicates are judged by upper-cased CommonName, not by instance, so the same
                 // name from another databank is blocked too.
-                viewModel._CanAdd = !viewModel.bb.SelectedCompNameList.Contains(viewModel.CurrentCompListSelectedItem.CommonName.ToUpper());
+                viewModel._CanAdd = !viewModel._BaseModel.SelectedCompNameList.Contains(viewModel.CurrentCompListSelectedItem.CommonName.ToUpper());
             }
         }
 
@@ -284,7 +284,7 @@ DependencyProperty.Register("SearchBySelectedIndex", typeof(int), typeof(SearchC
             SearchCompDBViewModelBase viewModel = d as SearchCompDBViewModelBase;
             // Refilters with the current databank and text, then selects the first row. Setting
             // the same item again fires no callback, so _CanAdd is not recomputed.
-            viewModel.bb.UpdateCurrentCompList(viewModel.DataBankSelectedIndex, (int)e.NewValue, viewModel.LookingForText);
+            viewModel._BaseModel.UpdateCurrentCompList(viewModel.DataBankSelectedIndex, (int)e.NewValue, viewModel.LookingForText);
 
             if (viewModel.CurrentCompList.Count != 0)
                 viewModel.CurrentCompListSelectedItem = viewModel.CurrentCompList[0];
@@ -359,7 +359,7 @@ DependencyProperty.Register("DataBankSelectedIndex", typeof(int), typeof(SearchC
         private void Add()
         {
             // The name is checked again because _CanAdd may lag behind the name list.
-            if (!bb.SelectedCompNameList.Contains(CurrentCompListSelectedItem.CommonName.ToUpper()))
+            if (!_BaseModel.SelectedCompNameList.Contains(CurrentCompListSelectedItem.CommonName.ToUpper()))
             {
                 SelectedCompList.Add(CurrentCompListSelectedItem);
             }
@@ -429,7 +429,7 @@ DependencyProperty.Register("DataBankSelectedIndex", typeof(int), typeof(SearchC
         /// </summary>
         private void OK()
         {
-            bb.SaveChanges();
+            _BaseModel.SaveChanges();
         }
         #endregion
 
