@@ -127,7 +127,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchChemDB
                 configPDAFile = (_App.ATVService as IATVService).GetPath() + "DAT\\PDA\\D_IDPRIV.PDA";
             }
 
-            return FillCompListFromPDA(configPDAFile, out _UserDBList); ;
+            return FillCompListFromPDA(configPDAFile, out _UserDBList);
         }
 
         /// <summary>

@@ -117,11 +117,11 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchCompDBBase
     /// </summary>
     public class SearchCompDBViewModelBase : DependencyObject
     {
-        #region Filed
+        #region Fields
         protected SearchComponentModelBase _BaseModel;
         protected string _WinTitle = string.Empty;
         #endregion
-        #region Contraction
+        #region Constructor
         public SearchCompDBViewModelBase(SearchComponentModelBase model)
         {
             _BaseModel = model;

@@ -87,7 +87,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchCompDBBase
         protected CompInfoList _SelectedCompList = new CompInfoList();
         protected List<string> _SelectedCompNameList = new List<string>();
         #endregion
-        #region Constractor
+        #region Constructor
 
         public SearchComponentModelBase()
         {
@@ -141,14 +141,14 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchCompDBBase
             // 2 by index, so the service list needs at least three entries.
             _HeaderList.AddRange(this.SearchByList);
         }
-        private List<string> GetListFromService(string index)
+        private List<string> GetListFromService(string listName)
         {
             List<string> list = new List<string>();
             bool bVar = false;
-            IATVList var = Service.GetList(index, _App.Language, ref bVar);
-            for (int i = 0; i < var.Count; i++)
+            IATVList serviceList = Service.GetList(listName, _App.Language, ref bVar);
+            for (int i = 0; i < serviceList.Count; i++)
             {
-                list.Add(var[i].Item);
+                list.Add(serviceList[i].Item);
             }
             return list;
         }

@@ -70,12 +70,12 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchCompDBBase
 
             // Exact string match against SearchByList. ItemsSource must be a List<string>. Headers
             // come from the same service list, so the first columns match.
-            var arguments = gridViewColumn.Header as string;
-            foreach (var pp in this.cmbSearchBy.ItemsSource as List<String>)
+            var headerText = gridViewColumn.Header as string;
+            foreach (var searchBy in this.cmbSearchBy.ItemsSource as List<String>)
             {
-                if (arguments == pp)
+                if (headerText == searchBy)
                 {
-                    this.cmbSearchBy.SelectedItem = pp;
+                    this.cmbSearchBy.SelectedItem = searchBy;
                     break;
                 }
             }
