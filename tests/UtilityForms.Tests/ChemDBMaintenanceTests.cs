@@ -11,7 +11,7 @@ using Xunit;
 namespace UtilityForms.Tests
 {
     /// <summary>
-    /// The chemical databank maintenance (J24) over a user databank the test writes: ID lines, 184-byte fixed records,
+    /// The chemical databank maintenance over a user databank the test writes: ID lines, 184-byte fixed records,
     /// 48-byte equation records.
     /// </summary>
     public class ChemDBMaintenanceTests

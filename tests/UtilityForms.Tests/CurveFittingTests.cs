@@ -7,7 +7,7 @@ using Xunit;
 namespace UtilityForms.Tests
 {
     /// <summary>
-    /// The curve fit of the chemical databank maintenance (J25), built as its Curve fitting command builds it, over the
+    /// The curve fit of the chemical databank maintenance, built as its Curve fitting command builds it, over the
     /// UTILITIES app; Run goes to the native CurveFit (stubs/LoadApp).
     /// </summary>
     public class CurveFittingTests
