@@ -341,7 +341,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
 
             // The UTILITIES app holds the named arrays and scalars (CompName, EqC1, PQBuff …) that
             // the grids and conversions use.
-            _utiltiesApp = _utiltiesApp = _atvServer.GetAppByName("UTILITIES");
+            _utiltiesApp = _atvServer.GetAppByName("UTILITIES");
             SetUpPaths();
             if (!CheckDatabank())
                 return;
@@ -713,18 +713,18 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
 
             this.GetEntry(nDatabank);
 
-            ( this._utiltiesApp.Arrays["CompID"]).Enabled = false;
+            this._utiltiesApp.Arrays["CompID"].Enabled = false;
             if (nDatabank == (int)ChemicalDBType.User)
             {
-                ( this._utiltiesApp.Arrays["CompName"]).Enabled = true;
-                ( this._utiltiesApp.Arrays["CompSynonym"]).Enabled = true;
-                ( this._utiltiesApp.Arrays["CompFormula"]).Enabled = true;
+                this._utiltiesApp.Arrays["CompName"].Enabled = true;
+                this._utiltiesApp.Arrays["CompSynonym"].Enabled = true;
+                this._utiltiesApp.Arrays["CompFormula"].Enabled = true;
             }
             else
             {
-                ( this._utiltiesApp.Arrays["CompName"]).Enabled = false;
-                ( this._utiltiesApp.Arrays["CompSynonym"]).Enabled = false;
-                ( this._utiltiesApp.Arrays["CompFormula"]).Enabled = false;
+                this._utiltiesApp.Arrays["CompName"].Enabled = false;
+                this._utiltiesApp.Arrays["CompSynonym"].Enabled = false;
+                this._utiltiesApp.Arrays["CompFormula"].Enabled = false;
             }
 
         }
@@ -1225,7 +1225,6 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
 
             int i = 0;
             int tempI = 0;
-            tempI = 0;
             // Each grid row (1 to 5) is one equation. A row counts as used if any of its cells has
             // text. Used rows are packed into consecutive dat slots, so blank rows in between do
             // not take a slot.
@@ -1283,7 +1282,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
             // every row was cleared (tempI == 0), the property's head pointer is reset to 0.
             if (tempI < _mCrntCompData.EqData[nProp - 1].NumEq)
             {
-                for (int k = tempI; k <= (int)(_mCrntCompData.EqData[nProp - 1].NumEq - 1); k++)
+                for (int k = tempI; k <= _mCrntCompData.EqData[nProp - 1].NumEq - 1; k++)
                 {
                     if (k == 0)
                         _mCrntCompData.FixData.Entry[nProp - 1] = 0;
@@ -1577,7 +1576,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
             }
             else
             {
-                this._mCrntCompData.FixData.dat[nMapIndx - 1].Value = (float)((object)tmpArray.get_Values(nShort, ""));
+                this._mCrntCompData.FixData.dat[nMapIndx - 1].Value = (float)tmpArray.get_Values(nShort, "");
             }
         }
 

@@ -164,7 +164,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
         /// </summary>
         private float CalValue(float T)
         {
-            return (float)(mCoef[0] + ((mCoef[1] + ((mCoef[2] + ((mCoef[3] + (mCoef[4] * T)) * T)) * T)) * T));
+            return mCoef[0] + ((mCoef[1] + ((mCoef[2] + ((mCoef[3] + (mCoef[4] * T)) * T)) * T)) * T);
         }
 
         private void RunExcecute(object obj)
@@ -255,7 +255,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
                 {
                     if (mTemp.get_szValues((short)(i + 1)) != "" && mProp.get_szValues((short)(i + 1)) != "")
                     {
-                        mCalc.set_Values((short)(i + 1), "", (float)CalValue(Convert.ToSingle(mTemp.get_Values((short)(i + 1), mUomTemp))));
+                        mCalc.set_Values((short)(i + 1), "", CalValue(Convert.ToSingle(mTemp.get_Values((short)(i + 1), mUomTemp))));
                     }
                 }
 
