@@ -467,7 +467,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
 
             
             // Databanks 1 and 3 are forced to US units regardless of the server default.
-            if (_mCrntDatabank == 1 || _mCrntDatabank == 3)
+            if (_mCrntDatabank == (int)ChemicalDBType.BJAC || _mCrntDatabank == (int)ChemicalDBType.User)
                 _mCrntUom = (int)ChemDBMaintenanceUOMQuantityIndex.US;
 
             if (LvwListSource.Count > 0)
@@ -1095,17 +1095,17 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
 
             AssignValue("MolVol", 10, 29);
 
-            AssignValue("CrtTemp", 2, 38);
+            AssignValue("CrtTemp", 2, (int)PropertyUnit.Temperature);
 
-            AssignValue("CrtPress", 3, 23);
+            AssignValue("CrtPress", 3, (int)PropertyUnit.Pressure);
 
             AssignValue("CrtVol", 4, 29);
 
             AssignValue("CrtComp", 5, 0);
 
-            AssignValue("MeltTemp", 6, 38);
+            AssignValue("MeltTemp", 6, (int)PropertyUnit.Temperature);
 
-            AssignValue("BoilTemp", 9, 38);
+            AssignValue("BoilTemp", 9, (int)PropertyUnit.Temperature);
 
             this.GrdFixVM.SetData();
 
@@ -1478,17 +1478,17 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
 
             PutValue("MolVol", 10, 29);
 
-            PutValue("CrtTemp", 2, 38);
+            PutValue("CrtTemp", 2, (int)PropertyUnit.Temperature);
 
-            PutValue("CrtPress", 3, 23);
+            PutValue("CrtPress", 3, (int)PropertyUnit.Pressure);
 
             PutValue("CrtVol", 4, 29);
 
             PutValue("CrtComp", 5, 0);
 
-            PutValue("MeltTemp", 6, 38);
+            PutValue("MeltTemp", 6, (int)PropertyUnit.Temperature);
 
-            PutValue("BoilTemp", 9, 38);
+            PutValue("BoilTemp", 9, (int)PropertyUnit.Temperature);
 
             // Grid edits for the current property are pulled into _mCrntCompData before conversion
             // and saving. Other properties were already pulled in when the property selection
@@ -2178,7 +2178,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
             }
 
             _mHasCopy = true;
-            if (_mCrntDatabank == 3)
+            if (_mCrntDatabank == (int)ChemicalDBType.User)
                 this._PasteEnabled = true;
 
             _utiltiesApp.IsDirty = bTemp;
@@ -2320,7 +2320,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
 
         private void UpdateExcecute(object obj)
         {
-            if (_mCrntDatabank == 3)
+            if (_mCrntDatabank == (int)ChemicalDBType.User)
                 SaveUserIndex();
 
             SaveCurrentData();
