@@ -1224,7 +1224,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
             EqCoefA[4] = this._utiltiesApp.Arrays["EqC5"];
 
             int i = 0;
-            int tempI = 0;
+            int nEqCount = 0;
             // Each grid row (1 to 5) is one equation. A row counts as used if any of its cells has
             // text. Used rows are packed into consecutive dat slots, so blank rows in between do
             // not take a slot.
@@ -1239,24 +1239,24 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
                     !string.IsNullOrEmpty(EqCoefA[3].get_szValues(nArray)) ||
                     !string.IsNullOrEmpty(EqCoefA[4].get_szValues(nArray)))
                 {
-                    tempI = tempI + 1;
+                    nEqCount = nEqCount + 1;
                     // A row beyond the current chain length gets a new, empty record at the end of the
                     // equation file. It is linked either from FixData.Entry (first equation) or
                     // from the previous equation's NextEntry.
-                    if (tempI > _mCrntCompData.EqData[nProp - 1].NumEq)
+                    if (nEqCount > _mCrntCompData.EqData[nProp - 1].NumEq)
                     {
                         _mNumOfEqRecs = _mNumOfEqRecs + 1;
 
-                        if (tempI == 1)
+                        if (nEqCount == 1)
                             _mCrntCompData.FixData.Entry[nProp - 1] = (int)_mNumOfEqRecs;
                         else
-                            _mCrntCompData.EqData[nProp - 1].dat[tempI - 2].NextEntry = (short)_mNumOfEqRecs;
+                            _mCrntCompData.EqData[nProp - 1].dat[nEqCount - 2].NextEntry = (short)_mNumOfEqRecs;
 
-                        _mCrntCompData.EqData[nProp - 1].NumEq = (short)tempI;
-                        _mCrntCompData.EqData[nProp - 1].dat[tempI - 1] = new tagOneEqData();
+                        _mCrntCompData.EqData[nProp - 1].NumEq = (short)nEqCount;
+                        _mCrntCompData.EqData[nProp - 1].dat[nEqCount - 1] = new tagOneEqData();
                     }
 
-                    tagOneEqData tmpData = _mCrntCompData.EqData[nProp - 1].dat[tempI - 1];
+                    tagOneEqData tmpData = _mCrntCompData.EqData[nProp - 1].dat[nEqCount - 1];
 
                     // TryParse writes 0 when a cell is empty or cannot be parsed, so a blank
                     // temperature or key is stored as zero.
@@ -1279,10 +1279,10 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
                 }
             }
             // When the user has cleared rows, the chain is cut after the last kept equation. If
-            // every row was cleared (tempI == 0), the property's head pointer is reset to 0.
-            if (tempI < _mCrntCompData.EqData[nProp - 1].NumEq)
+            // every row was cleared (nEqCount == 0), the property's head pointer is reset to 0.
+            if (nEqCount < _mCrntCompData.EqData[nProp - 1].NumEq)
             {
-                for (int k = tempI; k <= _mCrntCompData.EqData[nProp - 1].NumEq - 1; k++)
+                for (int k = nEqCount; k <= _mCrntCompData.EqData[nProp - 1].NumEq - 1; k++)
                 {
                     if (k == 0)
                         _mCrntCompData.FixData.Entry[nProp - 1] = 0;
@@ -1290,7 +1290,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
                         _mCrntCompData.EqData[nProp - 1].dat[k - 1].NextEntry = 0;
                 }
 
-                _mCrntCompData.EqData[nProp - 1].NumEq = (short)tempI;
+                _mCrntCompData.EqData[nProp - 1].NumEq = (short)nEqCount;
             }
 
         }
@@ -1299,7 +1299,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
         {
             int i = 0;
             int j = 0;
-            int tmpI = 0;
+            int nEqCount = 0;
 
             // Used after a paste, when the copy buffer has had its links cleared. Every non-empty
             // equation (any temperature or any of the first five coefficients non-zero) in the
@@ -1307,22 +1307,22 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
             // re-chained.
             for (i = 0; i < 13; i++)
             {
-                tmpI = 0;
+                nEqCount = 0;
                 for (j = 0; j < 5; j++)
                 {
                     tagOneEqData tmpData = _mCrntCompData.EqData[i].dat[j];
                     if (tmpData.Temp[0] != 0 || tmpData.Temp[1] != 0 || tmpData.Coef[0] != 0 || tmpData.Coef[1] != 0 ||
                         tmpData.Coef[2] != 0 || tmpData.Coef[3] != 0 || tmpData.Coef[4] != 0)
                     {
-                        tmpI = tmpI + 1;
+                        nEqCount = nEqCount + 1;
                         _mNumOfEqRecs = _mNumOfEqRecs + 1;
 
-                        if (tmpI == 1)
+                        if (nEqCount == 1)
                             _mCrntCompData.FixData.Entry[i] = (int)_mNumOfEqRecs;
                         else
-                            _mCrntCompData.EqData[i].dat[tmpI - 2].NextEntry = (short)_mNumOfEqRecs;
+                            _mCrntCompData.EqData[i].dat[nEqCount - 2].NextEntry = (short)_mNumOfEqRecs;
 
-                        _mCrntCompData.EqData[i].NumEq = (short)tmpI;
+                        _mCrntCompData.EqData[i].NumEq = (short)nEqCount;
                     }
                 }
             }
@@ -1765,18 +1765,18 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
 
         private void grdIDSVM_DataChanged(string varName)
         {
-            string tmpStr = null;
-            tmpStr = this._utiltiesApp.Arrays[varName].get_szValues(1);
+            string newValue = null;
+            newValue = this._utiltiesApp.Arrays[varName].get_szValues(1);
             switch (varName)
             {
                 case "CompName":
-                    LvwListSelectedItem.Name = tmpStr;
+                    LvwListSelectedItem.Name = newValue;
                     break;
                 case "CompSynonym":
-                    LvwListSelectedItem.Synonym = tmpStr;
+                    LvwListSelectedItem.Synonym = newValue;
                     break;
                 case "CompFormula":
-                    LvwListSelectedItem.Formula = tmpStr;
+                    LvwListSelectedItem.Formula = newValue;
                     break;
             }
             SetDataChange(this._mCrntDatabank, true);
@@ -2149,8 +2149,8 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
 
         private void CopyExcecute(object obj)
         {
-            bool bTemp = false;
-            bTemp = this._utiltiesApp.IsDirty;
+            bool lDirtyStatus = false;
+            lDirtyStatus = this._utiltiesApp.IsDirty;
 
             // A field-by-field copy, so the buffer stays independent of later edits to the current
             // record.
@@ -2181,7 +2181,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
             if (_mCrntDatabank == (int)ChemicalDBType.User)
                 this._PasteEnabled = true;
 
-            _utiltiesApp.IsDirty = bTemp;
+            _utiltiesApp.IsDirty = lDirtyStatus;
 
             _canPaste = true;
         }
@@ -2477,7 +2477,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
                 IATVArray EqKeyA = null;
                 IATVArray[] EqTempA = new IATVArray[2];
                 int i = default(int);
-                int iShort = default(int);
+                int nCoef = default(int);
 
                 EqTempA[0] = this._utiltiesApp.Arrays["EqTempLow"];
                 EqTempA[1] = this._utiltiesApp.Arrays["EqTempHi"];
@@ -2496,10 +2496,10 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
                 EqTempA[1].SetField(Convert.ToString(eqTemp[1]), (short)i);
                 EqKeyA.SetField(Convert.ToString(0), (short)i);
 
-                for (iShort = 0; iShort < 5; iShort++)
+                for (nCoef = 0; nCoef < 5; nCoef++)
                 {
-                    if (eqCoef[iShort] != 0)
-                        EqCoefA[iShort].SetField(Convert.ToString(eqCoef[iShort]), (short)i);
+                    if (eqCoef[nCoef] != 0)
+                        EqCoefA[nCoef].SetField(Convert.ToString(eqCoef[nCoef]), (short)i);
                 }
 
                 this._utiltiesApp.IsDirty = true;

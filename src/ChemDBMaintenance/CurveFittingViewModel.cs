@@ -285,15 +285,15 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
         private void ShowChart()
         {
             int i;
-            float TempO, Max;
+            float TempStep, SampleTemp;
             int j, nMax;
             var xB = mApp.Scalars["xBuf"];
             var yB = mApp.Scalars["yBuf"];
             yB.VType = mProp.VType;
             yB.Uom = mUomProp;
             xB.Uom = mUomTemp;
-            string cu = mTemp.Uom;
-            string pu = mProp.Uom;
+            string tempUom = mTemp.Uom;
+            string propUom = mProp.Uom;
             nMax = mTemp.GetNonEmptySize();
             // At least 25 samples, so a short data set still draws a smooth curve.
             if (nMax < 25)
@@ -304,17 +304,17 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
             mChartDat = new string[nMax, 4];
             // Even spacing from the low to the high limit; limits 300 and 400 with 25 samples give
             // a step of 100/24, about 4.17.
-            TempO = (Math.Abs(mTempLimit[0] - mTempLimit[1])) / (nMax - 1);
+            TempStep = (Math.Abs(mTempLimit[0] - mTempLimit[1])) / (nMax - 1);
 
             for (i = 0; i < nMax; i++)
             {
-                Max = mTempLimit[0] + (i * TempO);
+                SampleTemp = mTempLimit[0] + (i * TempStep);
                 // The scalar buffers convert each sample from the fit units into the arrays'
                 // current display units.
-                xB.set_Value("", Max);
-                mChartDat[i, 0] = xB.get_Value(cu) + "";
-                yB.set_Value("", CalValue(Max));
-                mChartDat[i, 1] = yB.get_Value(pu) + "";
+                xB.set_Value("", SampleTemp);
+                mChartDat[i, 0] = xB.get_Value(tempUom) + "";
+                yB.set_Value("", CalValue(SampleTemp));
+                mChartDat[i, 1] = yB.get_Value(propUom) + "";
             }
 
             j = -1;
