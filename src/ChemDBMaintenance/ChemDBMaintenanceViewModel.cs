@@ -938,13 +938,13 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
             // current data untouched.
             if (this._mCrntRec <= this._AllFixData.Count && this._mCrntRec > 0)
             {
-                tagFixData _mFixData = this._AllFixData[this._mCrntRec - 1];
+                tagFixData fixData = this._AllFixData[this._mCrntRec - 1];
                 if (_mCrntCompData == null) _mCrntCompData = new tagCompData();
-                this._mCrntCompData.FixData = _mFixData;
-                for (int i = 0; i < _mFixData.Entry.Length; i++)
+                this._mCrntCompData.FixData = fixData;
+                for (int i = 0; i < fixData.Entry.Length; i++)
                 {
                     int nSize = -1;
-                    if (_mFixData.Entry[i] > 0)
+                    if (fixData.Entry[i] > 0)
                     {
                         // Entry values are 1-based, so they are converted to a list index here.
                         int nEntry = _mCrntCompData.FixData.Entry[i] - 1;
@@ -987,9 +987,9 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
 
         private void SaveOneRecord(int nRecNum)
         {
-            tagFixData _mFixData = _mCrntCompData.FixData;
-            tagOneEqData _mEqData = new ChemDBMaintenanceViewModel.tagOneEqData();
-            tagOnePropEqData[] tempEqData = _mCrntCompData.EqData;
+            tagFixData fixData = _mCrntCompData.FixData;
+            tagOneEqData eqData = new ChemDBMaintenanceViewModel.tagOneEqData();
+            tagOnePropEqData[] propEqData = _mCrntCompData.EqData;
 
             using (FileStream fileStream = new FileStream(_mFixName, FileMode.Open, FileAccess.Write))
             {
@@ -999,17 +999,17 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
                 // Record N starts at (N - 1) * 184, so record 3 starts at byte 368.
                 fileStream.Position = (nRecNum - 1) * 184;
 
-                for (int i = 0; i < _mFixData.dat.Length; i++)
+                for (int i = 0; i < fixData.dat.Length; i++)
                 {
-                    binaryWriter.Write(_mFixData.dat[i].Value);
-                    binaryWriter.Write(_mFixData.dat[i].Code);
+                    binaryWriter.Write(fixData.dat[i].Value);
+                    binaryWriter.Write(fixData.dat[i].Code);
                 }
 
-                for (int i = 0; i < _mFixData.Entry.Length; i++)
+                for (int i = 0; i < fixData.Entry.Length; i++)
                 {
-                    binaryWriter.Write(_mFixData.Entry[i]);
+                    binaryWriter.Write(fixData.Entry[i]);
                 }
-                binaryWriter.Write(_mFixData.Dummy);
+                binaryWriter.Write(fixData.Dummy);
                 fileStream.Close();
             }
 
@@ -1020,31 +1020,31 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
                 // following NextEntry. Only properties with at least one equation are touched.
                 for (int nProp = 0; nProp < 13; nProp++)
                 {
-                    if (tempEqData[nProp].NumEq > 0)
+                    if (propEqData[nProp].NumEq > 0)
                     {
-                        int nEntry = _mFixData.Entry[nProp] - 1;
-                        for (int i = 0; i < tempEqData[nProp].NumEq; i++)
+                        int nEntry = fixData.Entry[nProp] - 1;
+                        for (int i = 0; i < propEqData[nProp].NumEq; i++)
                         {
-                            _mEqData = tempEqData[nProp].dat[i];
+                            eqData = propEqData[nProp].dat[i];
                             // Each equation record is 48 bytes: 8 coefficient floats (32), 2
                             // temperature floats (8), EqKey (4) and NextEntry (4). Entry numbers
                             // are 1-based, so entry 5 starts at byte 4 * 48 = 192.
                             fileStream.Position = nEntry * 48;
-                            for (int j = 0; j < _mEqData.Coef.Length; j++)
+                            for (int j = 0; j < eqData.Coef.Length; j++)
                             {
-                                binaryWriter.Write(_mEqData.Coef[j]);
+                                binaryWriter.Write(eqData.Coef[j]);
                             }
 
-                            for (int j = 0; j < _mEqData.Temp.Length; j++)
+                            for (int j = 0; j < eqData.Temp.Length; j++)
                             {
-                                binaryWriter.Write(_mEqData.Temp[j]);
+                                binaryWriter.Write(eqData.Temp[j]);
                             }
-                            binaryWriter.Write(_mEqData.EqKey);
-                            binaryWriter.Write(_mEqData.NextEntry);
+                            binaryWriter.Write(eqData.EqKey);
+                            binaryWriter.Write(eqData.NextEntry);
                             // When NextEntry is zero on the last equation, the loop ends anyway,
                             // so nEntry is not moved past the chain.
-                            if (_mEqData.NextEntry > 0)
-                                nEntry = _mEqData.NextEntry - 1;
+                            if (eqData.NextEntry > 0)
+                                nEntry = eqData.NextEntry - 1;
                         }
                     }
                 }
