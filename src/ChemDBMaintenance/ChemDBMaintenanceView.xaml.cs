@@ -42,12 +42,11 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
             // Flags the text change as user typing for the duration of the search call, so the
             // view model can tell it apart from programmatic changes.
             vm.UserInputSearchTxt = true;
-            string _Keyword = ((TextBox)sender).Text;
-            ComponentInfo _ObjInfo = vm.SearchTextChanged(_Keyword);
-            if (_ObjInfo != null)
+            ComponentInfo foundItem = vm.SearchTextChanged(((TextBox)sender).Text);
+            if (foundItem != null)
             {
                 // A null result means no match, so the list keeps its scroll position.
-                lvwList.ScrollIntoView(_ObjInfo);
+                lvwList.ScrollIntoView(foundItem);
             }
             vm.UserInputSearchTxt = false;
 
@@ -70,8 +69,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
 
         private void acmbVaryProperty_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            ComboBox _ComboBox = (ComboBox)sender;
-            vm.acmbVaryProperty_SelectionChanged(_ComboBox.SelectedIndex);
+            vm.acmbVaryProperty_SelectionChanged(((ComboBox)sender).SelectedIndex);
         }
 
         private void Window_ContentRendered(object sender, EventArgs e)

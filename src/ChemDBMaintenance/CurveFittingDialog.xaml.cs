@@ -55,11 +55,11 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
         {
             // Clearing first keeps repeated runs from stacking old series on the plot.
             graphNew.DataSeriesCollection.Clear();
-            IDataSeries _iSeries1 = graphNew.NewDataSeries();
-            _iSeries1.SymbolStyle = SymbolStyle.Diamond;
-            _iSeries1.LineColour = Colors.Red;
-            _iSeries1.SymbolColour = Colors.Blue;
-            var dataSeriesSource = (IPlotDataStore)_iSeries1.DataSource;
+            IDataSeries series = graphNew.NewDataSeries();
+            series.SymbolStyle = SymbolStyle.Diamond;
+            series.LineColour = Colors.Red;
+            series.SymbolColour = Colors.Blue;
+            var dataSeriesSource = (IPlotDataStore)series.DataSource;
             dataSeriesSource.DataSourceType = PlotDataSourceType.Internal;
             for (int i = 0; i < nMax; i++)
             {
