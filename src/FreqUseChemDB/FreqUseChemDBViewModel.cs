@@ -15,7 +15,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseChemDB
             : base(model)
         {
             // Setting both indexes to 0 selects the chemical databank and name search.
-            _WinTitle = _Model.GetLabel(_Model.C_FreqDBNmae);
+            _WinTitle = _Model.GetLabel(_Model.C_FreqDBName);
             this.SearchBySelectedIndex = 0;
             this.DataBankSelectedIndex = 0;
         }

@@ -47,7 +47,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchChemDB
             // at index 2, which is the index UpdateCurrentCompList uses for it.
             base.InitDBList();
 
-            _DataBankList.Add(GetLabel(C_FreqDBNmae));
+            _DataBankList.Add(GetLabel(C_FreqDBName));
         }
 
         /// <summary>

@@ -73,7 +73,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchCompDBBase
         internal readonly string C_Selected = "SelectedComponents";
         internal readonly string C_BJACDBName = "BJACAndStandard";
         internal readonly string C_UserDBName = "User";
-        internal readonly string C_FreqDBNmae = "FreqUseChemical";
+        internal readonly string C_FreqDBName = "FreqUseChemical";
         #endregion
         #region Label
         protected List<IATVArray> _AppCompDataList = new List<IATVArray>();
