@@ -341,7 +341,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
 
             // The UTILITIES app holds the named arrays and scalars (CompName, EqC1, PQBuff …) that
             // the grids and conversions use.
-            _utiltiesApp = _utiltiesApp = _atvServer.GetAppByName("UTILITIES");
+            _utiltiesApp = _atvServer.GetAppByName("UTILITIES");
             SetUpPaths();
             if (!CheckDatabank())
                 return;
@@ -467,7 +467,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
 
             
             // Databanks 1 and 3 are forced to US units regardless of the server default.
-            if (_mCrntDatabank == 1 || _mCrntDatabank == 3)
+            if (_mCrntDatabank == (int)ChemicalDBType.BJAC || _mCrntDatabank == (int)ChemicalDBType.User)
                 _mCrntUom = (int)ChemDBMaintenanceUOMQuantityIndex.US;
 
             if (LvwListSource.Count > 0)
@@ -713,18 +713,18 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
 
             this.GetEntry(nDatabank);
 
-            ( this._utiltiesApp.Arrays["CompID"]).Enabled = false;
+            this._utiltiesApp.Arrays["CompID"].Enabled = false;
             if (nDatabank == (int)ChemicalDBType.User)
             {
-                ( this._utiltiesApp.Arrays["CompName"]).Enabled = true;
-                ( this._utiltiesApp.Arrays["CompSynonym"]).Enabled = true;
-                ( this._utiltiesApp.Arrays["CompFormula"]).Enabled = true;
+                this._utiltiesApp.Arrays["CompName"].Enabled = true;
+                this._utiltiesApp.Arrays["CompSynonym"].Enabled = true;
+                this._utiltiesApp.Arrays["CompFormula"].Enabled = true;
             }
             else
             {
-                ( this._utiltiesApp.Arrays["CompName"]).Enabled = false;
-                ( this._utiltiesApp.Arrays["CompSynonym"]).Enabled = false;
-                ( this._utiltiesApp.Arrays["CompFormula"]).Enabled = false;
+                this._utiltiesApp.Arrays["CompName"].Enabled = false;
+                this._utiltiesApp.Arrays["CompSynonym"].Enabled = false;
+                this._utiltiesApp.Arrays["CompFormula"].Enabled = false;
             }
 
         }
@@ -938,13 +938,13 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
             // current data untouched.
             if (this._mCrntRec <= this._AllFixData.Count && this._mCrntRec > 0)
             {
-                tagFixData _mFixData = this._AllFixData[this._mCrntRec - 1];
+                tagFixData fixData = this._AllFixData[this._mCrntRec - 1];
                 if (_mCrntCompData == null) _mCrntCompData = new tagCompData();
-                this._mCrntCompData.FixData = _mFixData;
-                for (int i = 0; i < _mFixData.Entry.Length; i++)
+                this._mCrntCompData.FixData = fixData;
+                for (int i = 0; i < fixData.Entry.Length; i++)
                 {
                     int nSize = -1;
-                    if (_mFixData.Entry[i] > 0)
+                    if (fixData.Entry[i] > 0)
                     {
                         // Entry values are 1-based, so they are converted to a list index here.
                         int nEntry = _mCrntCompData.FixData.Entry[i] - 1;
@@ -987,9 +987,9 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
 
         private void SaveOneRecord(int nRecNum)
         {
-            tagFixData _mFixData = _mCrntCompData.FixData;
-            tagOneEqData _mEqData = new ChemDBMaintenanceViewModel.tagOneEqData();
-            tagOnePropEqData[] tempEqData = _mCrntCompData.EqData;
+            tagFixData fixData = _mCrntCompData.FixData;
+            tagOneEqData eqData = new ChemDBMaintenanceViewModel.tagOneEqData();
+            tagOnePropEqData[] propEqData = _mCrntCompData.EqData;
 
             using (FileStream fileStream = new FileStream(_mFixName, FileMode.Open, FileAccess.Write))
             {
@@ -999,17 +999,17 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
                 // Record N starts at (N - 1) * 184, so record 3 starts at byte 368.
                 fileStream.Position = (nRecNum - 1) * 184;
 
-                for (int i = 0; i < _mFixData.dat.Length; i++)
+                for (int i = 0; i < fixData.dat.Length; i++)
                 {
-                    binaryWriter.Write(_mFixData.dat[i].Value);
-                    binaryWriter.Write(_mFixData.dat[i].Code);
+                    binaryWriter.Write(fixData.dat[i].Value);
+                    binaryWriter.Write(fixData.dat[i].Code);
                 }
 
-                for (int i = 0; i < _mFixData.Entry.Length; i++)
+                for (int i = 0; i < fixData.Entry.Length; i++)
                 {
-                    binaryWriter.Write(_mFixData.Entry[i]);
+                    binaryWriter.Write(fixData.Entry[i]);
                 }
-                binaryWriter.Write(_mFixData.Dummy);
+                binaryWriter.Write(fixData.Dummy);
                 fileStream.Close();
             }
 
@@ -1020,31 +1020,31 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
                 // following NextEntry. Only properties with at least one equation are touched.
                 for (int nProp = 0; nProp < 13; nProp++)
                 {
-                    if (tempEqData[nProp].NumEq > 0)
+                    if (propEqData[nProp].NumEq > 0)
                     {
-                        int nEntry = _mFixData.Entry[nProp] - 1;
-                        for (int i = 0; i < tempEqData[nProp].NumEq; i++)
+                        int nEntry = fixData.Entry[nProp] - 1;
+                        for (int i = 0; i < propEqData[nProp].NumEq; i++)
                         {
-                            _mEqData = tempEqData[nProp].dat[i];
+                            eqData = propEqData[nProp].dat[i];
                             // Each equation record is 48 bytes: 8 coefficient floats (32), 2
                             // temperature floats (8), EqKey (4) and NextEntry (4). Entry numbers
                             // are 1-based, so entry 5 starts at byte 4 * 48 = 192.
                             fileStream.Position = nEntry * 48;
-                            for (int j = 0; j < _mEqData.Coef.Length; j++)
+                            for (int j = 0; j < eqData.Coef.Length; j++)
                             {
-                                binaryWriter.Write(_mEqData.Coef[j]);
+                                binaryWriter.Write(eqData.Coef[j]);
                             }
 
-                            for (int j = 0; j < _mEqData.Temp.Length; j++)
+                            for (int j = 0; j < eqData.Temp.Length; j++)
                             {
-                                binaryWriter.Write(_mEqData.Temp[j]);
+                                binaryWriter.Write(eqData.Temp[j]);
                             }
-                            binaryWriter.Write(_mEqData.EqKey);
-                            binaryWriter.Write(_mEqData.NextEntry);
+                            binaryWriter.Write(eqData.EqKey);
+                            binaryWriter.Write(eqData.NextEntry);
                             // When NextEntry is zero on the last equation, the loop ends anyway,
                             // so nEntry is not moved past the chain.
-                            if (_mEqData.NextEntry > 0)
-                                nEntry = _mEqData.NextEntry - 1;
+                            if (eqData.NextEntry > 0)
+                                nEntry = eqData.NextEntry - 1;
                         }
                     }
                 }
@@ -1095,17 +1095,17 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
 
             AssignValue("MolVol", 10, 29);
 
-            AssignValue("CrtTemp", 2, 38);
+            AssignValue("CrtTemp", 2, (int)PropertyUnit.Temperature);
 
-            AssignValue("CrtPress", 3, 23);
+            AssignValue("CrtPress", 3, (int)PropertyUnit.Pressure);
 
             AssignValue("CrtVol", 4, 29);
 
             AssignValue("CrtComp", 5, 0);
 
-            AssignValue("MeltTemp", 6, 38);
+            AssignValue("MeltTemp", 6, (int)PropertyUnit.Temperature);
 
-            AssignValue("BoilTemp", 9, 38);
+            AssignValue("BoilTemp", 9, (int)PropertyUnit.Temperature);
 
             this.GrdFixVM.SetData();
 
@@ -1224,8 +1224,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
             EqCoefA[4] = this._utiltiesApp.Arrays["EqC5"];
 
             int i = 0;
-            int tempI = 0;
-            tempI = 0;
+            int nEqCount = 0;
             // Each grid row (1 to 5) is one equation. A row counts as used if any of its cells has
             // text. Used rows are packed into consecutive dat slots, so blank rows in between do
             // not take a slot.
@@ -1240,24 +1239,24 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
                     !string.IsNullOrEmpty(EqCoefA[3].get_szValues(nArray)) ||
                     !string.IsNullOrEmpty(EqCoefA[4].get_szValues(nArray)))
                 {
-                    tempI = tempI + 1;
+                    nEqCount = nEqCount + 1;
                     // A row beyond the current chain length gets a new, empty record at the end of the
                     // equation file. It is linked either from FixData.Entry (first equation) or
                     // from the previous equation's NextEntry.
-                    if (tempI > _mCrntCompData.EqData[nProp - 1].NumEq)
+                    if (nEqCount > _mCrntCompData.EqData[nProp - 1].NumEq)
                     {
                         _mNumOfEqRecs = _mNumOfEqRecs + 1;
 
-                        if (tempI == 1)
+                        if (nEqCount == 1)
                             _mCrntCompData.FixData.Entry[nProp - 1] = (int)_mNumOfEqRecs;
                         else
-                            _mCrntCompData.EqData[nProp - 1].dat[tempI - 2].NextEntry = (short)_mNumOfEqRecs;
+                            _mCrntCompData.EqData[nProp - 1].dat[nEqCount - 2].NextEntry = (short)_mNumOfEqRecs;
 
-                        _mCrntCompData.EqData[nProp - 1].NumEq = (short)tempI;
-                        _mCrntCompData.EqData[nProp - 1].dat[tempI - 1] = new tagOneEqData();
+                        _mCrntCompData.EqData[nProp - 1].NumEq = (short)nEqCount;
+                        _mCrntCompData.EqData[nProp - 1].dat[nEqCount - 1] = new tagOneEqData();
                     }
 
-                    tagOneEqData tmpData = _mCrntCompData.EqData[nProp - 1].dat[tempI - 1];
+                    tagOneEqData tmpData = _mCrntCompData.EqData[nProp - 1].dat[nEqCount - 1];
 
                     // TryParse writes 0 when a cell is empty or cannot be parsed, so a blank
                     // temperature or key is stored as zero.
@@ -1280,10 +1279,10 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
                 }
             }
             // When the user has cleared rows, the chain is cut after the last kept equation. If
-            // every row was cleared (tempI == 0), the property's head pointer is reset to 0.
-            if (tempI < _mCrntCompData.EqData[nProp - 1].NumEq)
+            // every row was cleared (nEqCount == 0), the property's head pointer is reset to 0.
+            if (nEqCount < _mCrntCompData.EqData[nProp - 1].NumEq)
             {
-                for (int k = tempI; k <= (int)(_mCrntCompData.EqData[nProp - 1].NumEq - 1); k++)
+                for (int k = nEqCount; k <= _mCrntCompData.EqData[nProp - 1].NumEq - 1; k++)
                 {
                     if (k == 0)
                         _mCrntCompData.FixData.Entry[nProp - 1] = 0;
@@ -1291,7 +1290,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
                         _mCrntCompData.EqData[nProp - 1].dat[k - 1].NextEntry = 0;
                 }
 
-                _mCrntCompData.EqData[nProp - 1].NumEq = (short)tempI;
+                _mCrntCompData.EqData[nProp - 1].NumEq = (short)nEqCount;
             }
 
         }
@@ -1300,7 +1299,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
         {
             int i = 0;
             int j = 0;
-            int tmpI = 0;
+            int nEqCount = 0;
 
             // Used after a paste, when the copy buffer has had its links cleared. Every non-empty
             // equation (any temperature or any of the first five coefficients non-zero) in the
@@ -1308,22 +1307,22 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
             // re-chained.
             for (i = 0; i < 13; i++)
             {
-                tmpI = 0;
+                nEqCount = 0;
                 for (j = 0; j < 5; j++)
                 {
                     tagOneEqData tmpData = _mCrntCompData.EqData[i].dat[j];
                     if (tmpData.Temp[0] != 0 || tmpData.Temp[1] != 0 || tmpData.Coef[0] != 0 || tmpData.Coef[1] != 0 ||
                         tmpData.Coef[2] != 0 || tmpData.Coef[3] != 0 || tmpData.Coef[4] != 0)
                     {
-                        tmpI = tmpI + 1;
+                        nEqCount = nEqCount + 1;
                         _mNumOfEqRecs = _mNumOfEqRecs + 1;
 
-                        if (tmpI == 1)
+                        if (nEqCount == 1)
                             _mCrntCompData.FixData.Entry[i] = (int)_mNumOfEqRecs;
                         else
-                            _mCrntCompData.EqData[i].dat[tmpI - 2].NextEntry = (short)_mNumOfEqRecs;
+                            _mCrntCompData.EqData[i].dat[nEqCount - 2].NextEntry = (short)_mNumOfEqRecs;
 
-                        _mCrntCompData.EqData[i].NumEq = (short)tmpI;
+                        _mCrntCompData.EqData[i].NumEq = (short)nEqCount;
                     }
                 }
             }
@@ -1479,17 +1478,17 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
 
             PutValue("MolVol", 10, 29);
 
-            PutValue("CrtTemp", 2, 38);
+            PutValue("CrtTemp", 2, (int)PropertyUnit.Temperature);
 
-            PutValue("CrtPress", 3, 23);
+            PutValue("CrtPress", 3, (int)PropertyUnit.Pressure);
 
             PutValue("CrtVol", 4, 29);
 
             PutValue("CrtComp", 5, 0);
 
-            PutValue("MeltTemp", 6, 38);
+            PutValue("MeltTemp", 6, (int)PropertyUnit.Temperature);
 
-            PutValue("BoilTemp", 9, 38);
+            PutValue("BoilTemp", 9, (int)PropertyUnit.Temperature);
 
             // Grid edits for the current property are pulled into _mCrntCompData before conversion
             // and saving. Other properties were already pulled in when the property selection
@@ -1577,7 +1576,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
             }
             else
             {
-                this._mCrntCompData.FixData.dat[nMapIndx - 1].Value = (float)((object)tmpArray.get_Values(nShort, ""));
+                this._mCrntCompData.FixData.dat[nMapIndx - 1].Value = (float)tmpArray.get_Values(nShort, "");
             }
         }
 
@@ -1766,18 +1765,18 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
 
         private void grdIDSVM_DataChanged(string varName)
         {
-            string tmpStr = null;
-            tmpStr = this._utiltiesApp.Arrays[varName].get_szValues(1);
+            string newValue = null;
+            newValue = this._utiltiesApp.Arrays[varName].get_szValues(1);
             switch (varName)
             {
                 case "CompName":
-                    LvwListSelectedItem.Name = tmpStr;
+                    LvwListSelectedItem.Name = newValue;
                     break;
                 case "CompSynonym":
-                    LvwListSelectedItem.Synonym = tmpStr;
+                    LvwListSelectedItem.Synonym = newValue;
                     break;
                 case "CompFormula":
-                    LvwListSelectedItem.Formula = tmpStr;
+                    LvwListSelectedItem.Formula = newValue;
                     break;
             }
             SetDataChange(this._mCrntDatabank, true);
@@ -2150,8 +2149,8 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
 
         private void CopyExcecute(object obj)
         {
-            bool bTemp = false;
-            bTemp = this._utiltiesApp.IsDirty;
+            bool lDirtyStatus = false;
+            lDirtyStatus = this._utiltiesApp.IsDirty;
 
             // A field-by-field copy, so the buffer stays independent of later edits to the current
             // record.
@@ -2179,10 +2178,10 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
             }
 
             _mHasCopy = true;
-            if (_mCrntDatabank == 3)
+            if (_mCrntDatabank == (int)ChemicalDBType.User)
                 this._PasteEnabled = true;
 
-            _utiltiesApp.IsDirty = bTemp;
+            _utiltiesApp.IsDirty = lDirtyStatus;
 
             _canPaste = true;
         }
@@ -2321,7 +2320,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
 
         private void UpdateExcecute(object obj)
         {
-            if (_mCrntDatabank == 3)
+            if (_mCrntDatabank == (int)ChemicalDBType.User)
                 SaveUserIndex();
 
             SaveCurrentData();
@@ -2478,7 +2477,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
                 IATVArray EqKeyA = null;
                 IATVArray[] EqTempA = new IATVArray[2];
                 int i = default(int);
-                int iShort = default(int);
+                int nCoef = default(int);
 
                 EqTempA[0] = this._utiltiesApp.Arrays["EqTempLow"];
                 EqTempA[1] = this._utiltiesApp.Arrays["EqTempHi"];
@@ -2497,10 +2496,10 @@ namespace BelneLia.EDR.Components.UtilityForms.ChemDBMaintenance
                 EqTempA[1].SetField(Convert.ToString(eqTemp[1]), (short)i);
                 EqKeyA.SetField(Convert.ToString(0), (short)i);
 
-                for (iShort = 0; iShort < 5; iShort++)
+                for (nCoef = 0; nCoef < 5; nCoef++)
                 {
-                    if (eqCoef[iShort] != 0)
-                        EqCoefA[iShort].SetField(Convert.ToString(eqCoef[iShort]), (short)i);
+                    if (eqCoef[nCoef] != 0)
+                        EqCoefA[nCoef].SetField(Convert.ToString(eqCoef[nCoef]), (short)i);
                 }
 
                 this._utiltiesApp.IsDirty = true;
