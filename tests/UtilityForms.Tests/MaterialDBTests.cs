@@ -1,4 +1,4 @@
-// Tests of the material search (J7) and the frequently used materials (J8, J27) on databanks and files the tests make.
+// Tests of the material search and the frequently used materials on databanks and files the tests make.
 using System;
 using System.Collections.Generic;
 using System.IO;
