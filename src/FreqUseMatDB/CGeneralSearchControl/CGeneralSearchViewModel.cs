@@ -30,7 +30,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
         /// Set after a new query so that the next SearchItem with an empty search text leaves the
         /// fresh list alone instead of clearing and refiltering it; SearchItem resets it.
         /// </summary>
-        private bool flag;
+        private bool listJustLoaded;
         private MaterialDataItems _MaterialDataItems;
         private MaterialDataItem _SelectedMaterialDataItem;
         private string _TypeFewLetters;
@@ -204,7 +204,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
                     MaterialDataItems = model.mMaterialDataItems;
                     // Marks the list as freshly loaded so that a following empty search does not
                     // wipe it.
-                    flag = true;
+                    listJustLoaded = true;
                     // The whole block is repeated in the class and database handlers; all copies
                     // must keep _Items matching what the model returned.
                     if (_Items.Count > 0)
@@ -228,7 +228,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
                     model.CurrentDatabaseClassNo = MatClass.Selection.KeyInServer;
                     model.SearchDatabase("");
                     MaterialDataItems = model.mMaterialDataItems;
-                    flag = true;
+                    listJustLoaded = true;
                     if (_Items.Count > 0)
                     {
                         _Items.Clear();
@@ -249,7 +249,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
                 // database.
                 if (model.mFunc == 1)
                 {
-                    if (MatDatabase.Selection.KeyInServer == 7)
+                    if (MatDatabase.Selection.KeyInServer == (int)DatabaseNo.All)
                         return;
                 }
                 if (MatDatabase.Selection.KeyInServer != model.CurrentDatabaseNo)
@@ -260,7 +260,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
                     // Switching databases clears the search text, but switching class or type does
                     // not.
                     SearchText = "";
-                    flag = true;
+                    listJustLoaded = true;
                     if (_Items.Count > 0)
                     {
                         _Items.Clear();
@@ -458,9 +458,9 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
             }
             // The first empty search after a reload only clears the flag; later empty searches go
             // on and fill the list again, because every name contains the empty string.
-            if (flag && String.IsNullOrEmpty(SearchText))
+            if (listJustLoaded && String.IsNullOrEmpty(SearchText))
             {
-                flag = false;
+                listJustLoaded = false;
                 return;
             }
             // Clears the bound collection in place; after a reload this is the model's own
