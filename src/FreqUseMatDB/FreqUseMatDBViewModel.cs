@@ -126,7 +126,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
             // The Advanced tab needs both the database whose KeyInServer is 1 and a positive
             // ASMEMatYear. With a year of 0 the advanced model would point at a folder with no
             // year in its name.
-            if (CGSViewModel.MatDatabase.Selection.KeyInServer == 1 && mService.ASMEMatYear > 0)
+            if (CGSViewModel.MatDatabase.Selection.KeyInServer == (int)CGeneralSearchControl.DatabaseNo.ASME && mService.ASMEMatYear > 0)
             {
                 AdvancedTabIsEnabled = true;
             }else{
@@ -433,14 +433,14 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
             {
                 // Setup status of selected row before remove from grid
                 int selectedIndex = FreqMaterialDataItems.IndexOf(SelectedUserMaterialDataItem);
-                int tempcount = FreqMaterialDataItems.Count;
+                int countBeforeDelete = FreqMaterialDataItems.Count;
 
                 model.DeleteFreqMatItem(SelectedUserMaterialDataItem);
                 // If the removed row was not the last one, the same index now holds the next row.
                 // For example, in 5 rows, deleting index 2 selects the former index 3. Deleting
                 // index 4 wraps to row 0. If the list is now empty, the old selection is left as
                 // is.
-                if (selectedIndex < tempcount - 1)
+                if (selectedIndex < countBeforeDelete - 1)
                 {
                     SelectedUserMaterialDataItem = FreqMaterialDataItems[selectedIndex];
 
