@@ -39,12 +39,12 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
             // Reads always use the 64-bit registry view. A missing key or value gives an empty
             // string, never null.
             RegistryView view = RegistryView.Registry64;
-            RegistryKey hklmx64 = RegistryKey.OpenBaseKey(root, view);
-            hklmx64 = hklmx64.OpenSubKey(path);
-            if (hklmx64 != null)
+            RegistryKey regKey = RegistryKey.OpenBaseKey(root, view);
+            regKey = regKey.OpenSubKey(path);
+            if (regKey != null)
             {
-                v = hklmx64.GetValue(valueName);
-                hklmx64.Close();
+                v = regKey.GetValue(valueName);
+                regKey.Close();
             }
             
             if (v != null)
@@ -64,8 +64,8 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
             // TopKeyName + subKeyName.
             RegistryView view = RegistryView.Registry64;
             subKeyName = TopKeyName + subKeyName;
-            RegistryKey hklmx64 = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, view);
-            RegistryKey regkey = hklmx64.CreateSubKey(subKeyName);
+            RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, view);
+            RegistryKey regkey = baseKey.CreateSubKey(subKeyName);
             regkey.SetValue(valueName, keyValue);
             regkey.Close();
         }
