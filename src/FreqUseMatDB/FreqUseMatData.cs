@@ -125,12 +125,12 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
             // if we could not find the customized path, we will use the database in the installation DAT path.
             // we copy the log file too, because without it we could not read out the database file.
             string strCustomizedFolder = string.Empty;
-            string strDatabaseName = string.Empty;
+            string strLogFileName = string.Empty;
             strCustomizedFolder = ConfigHelper.GetConfigHeper().SettingsSection.Settings.CustomizedDatabaseFolder;
             if (strCustomizedFolder.Length > 0)
             {
                 // new we get the database name and log name
-                strDatabaseName = strCustomizedFolder + CS_FrequentUseComponents_MDL;
+                strLogFileName = strCustomizedFolder + CS_FrequentUseComponents_MDL;
                 strCustomizedFolder = strCustomizedFolder + CS_FrequentUseComponents_MDF;
 
                 // Copy only when the customized file is absent, so user edits there are never
@@ -139,12 +139,12 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
                 {
                     File.Copy(pSer.GetPath() + CS_DAT_MDB_FrequentUseComponents_MDF, strCustomizedFolder);
                     // An old log file left there is replaced.
-                    File.Copy(pSer.GetPath() + CS_DAT_MDB_FrequentUseComponents_MDL, strDatabaseName, true);
+                    File.Copy(pSer.GetPath() + CS_DAT_MDB_FrequentUseComponents_MDL, strLogFileName, true);
                     // the mdf file and ldf comes from read only folder, it has read only attributes,
                     // if we don't change the access attribute the copy only can copy this file, but could not
                     // help the program to modify data any more.
                     File.SetAttributes(strCustomizedFolder, FileAttributes.Normal);
-                    File.SetAttributes(strDatabaseName, FileAttributes.Normal);
+                    File.SetAttributes(strLogFileName, FileAttributes.Normal);
                 }
             }
             else
@@ -453,8 +453,6 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
                 return;
             }
 
-            string TMPSQL = CS_SELECT_From_Material_Set1;
-
             // The table is wiped before rewriting; if the delete fails nothing is written, so old
             // rows stay.
             DeleteFrequentUseData();
@@ -466,7 +464,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
 
             try
             {
-                DataTable myDataTable = DatabaseManager.DatabaseHelper2.Instance.GetDataTable(TMPSQL, CS_Material_Set1, local_FrequentUseDatabaseName);
+                DataTable myDataTable = DatabaseManager.DatabaseHelper2.Instance.GetDataTable(CS_SELECT_From_Material_Set1, CS_Material_Set1, local_FrequentUseDatabaseName);
 
                 foreach (DataGridMaterialDataItem item in FreqDataGridMaterialDataItems)
                 {
@@ -497,7 +495,6 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
 
         internal void DeleteFrequentUseData()
         {
-            string strCommand = CS_Delete_From_Material_Set1;
             string local_FrequentUseDatabaseName = FrequentUseDatabaseName;
 
             if (!File.Exists(local_FrequentUseDatabaseName))
@@ -510,7 +507,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
             {
                 // add collection.
                 List<string> executeList = new List<string>();
-                executeList.Add(strCommand);
+                executeList.Add(CS_Delete_From_Material_Set1);
                 // excute.
                 DatabaseManager.DatabaseHelper2.Instance.PerformTransaction(executeList, local_FrequentUseDatabaseName);
             }
@@ -566,7 +563,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
 
                 // Write record to ascii file.
 
-                bool isMatO = false;
+                bool nameEnded = false;
                 // Each record fills exactly 40 chars: the name, a NUL after the last char or when
                 // the 39-char limit is hit, then spaces. E.g. "ABC" writes A,B,C, NUL, then 36
                 // spaces.
@@ -576,23 +573,23 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB
                     {
                         if (j >= 39)
                         {
-                            isMatO = true;
+                            nameEnded = true;
                             break;
                         }
 
                         if (j == item.MaterilOutName.Length - 1)
                         {
-                            isMatO = true;
+                            nameEnded = true;
                         }
 
                         i++;
                         writer.Write(item.MaterilOutName[j]);
                     }
 
-                    if (isMatO)
+                    if (nameEnded)
                     {
                         writer.Write('\0');
-                        isMatO = false;
+                        nameEnded = false;
                         continue;
                     }
 
