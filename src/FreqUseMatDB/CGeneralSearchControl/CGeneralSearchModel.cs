@@ -185,10 +185,10 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
                   MaterialName = oDataRow[nBJACMatName_Index].ToString();
                   // Names can carry a NUL terminator and trailing padding from fixed-width
                   // storage; everything from the first NUL on is dropped.
-                  int nFlag = MaterialName.IndexOf('\0');
-                  if (nFlag >= 0)
+                  int nNulIndex = MaterialName.IndexOf('\0');
+                  if (nNulIndex >= 0)
                   {
-                     MaterialName = MaterialName.Substring(0, nFlag);
+                     MaterialName = MaterialName.Substring(0, nNulIndex);
                   }
 
                   // A failed parse is reported and the row keeps the -100 marker, so it only
@@ -225,7 +225,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
                      oItem.MaterialName = MaterialName;
                      if (oDataRow[nBJACNo_Index] != null)
                      {
-                        oItem.MaterialNo = oDataRow[nBJACNo_Index].ToString(); ;
+                        oItem.MaterialNo = oDataRow[nBJACNo_Index].ToString();
                      }
                      else
                      {
@@ -280,8 +280,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
          int nBJACMatClass_Index = -1;
          int nBJACMatType_Index = -1;
          int nBJACNo_Index = -1;
-         string strIdxJis = C_SELECT_JIS;
-         ds = DatabaseManager.DatabaseHelper2.Instance.GetDataSet(strIdxJis, string.Empty);
+         ds = DatabaseManager.DatabaseHelper2.Instance.GetDataSet(C_SELECT_JIS, string.Empty);
          if (ds == null || ds.Tables == null || ds.Tables.Count == 0)
          {
             return;
@@ -349,10 +348,10 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
                   }
 
 
-                  int nFlag = MaterialName.IndexOf('\0');
-                  if (nFlag >= 0)
+                  int nNulIndex = MaterialName.IndexOf('\0');
+                  if (nNulIndex >= 0)
                   {
-                     MaterialName = MaterialName.Substring(0, nFlag);
+                     MaterialName = MaterialName.Substring(0, nNulIndex);
                   }
 
                   try
@@ -736,16 +735,16 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
                if (oDataRow != null)
                {
                   string MaterialName = string.Empty;
-                  int nFlag = -1;
+                  int nNulIndex = -1;
                   int BJACMatType = -100;
                   int BJACMatClass = -100;
                   if (oDataRow[BJACMatName_Index] != null)
                   {
                      MaterialName = oDataRow[BJACMatName_Index].ToString();
-                     nFlag = MaterialName.IndexOf('\0');
-                     if (nFlag >= 0)
+                     nNulIndex = MaterialName.IndexOf('\0');
+                     if (nNulIndex >= 0)
                      {
-                        MaterialName = MaterialName.Substring(0, nFlag);
+                        MaterialName = MaterialName.Substring(0, nNulIndex);
                      }
                      if (oDataRow[BJACMatType_Index] != null)
                      {
@@ -846,8 +845,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
          int BJACMatClass_Index = -1;
          int BJACMatType_Index = -1;
          int BJACNo_Index = -1;
-         string strIdx = C_SELECT_EN;
-         ds = DatabaseManager.DatabaseHelper2.Instance.GetDataSet(strIdx, string.Empty);
+         ds = DatabaseManager.DatabaseHelper2.Instance.GetDataSet(C_SELECT_EN, string.Empty);
          if (ds == null || ds.Tables == null || ds.Tables.Count == 0)
          {
             return;
@@ -904,10 +902,10 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
             {
 
                MaterialName = oDataRow[BJACMatName_Index].ToString();
-               int nFlag = MaterialName.IndexOf('\0');
-               if (nFlag >= 0)
+               int nNulIndex = MaterialName.IndexOf('\0');
+               if (nNulIndex >= 0)
                {
-                  MaterialName = MaterialName.Substring(0, nFlag);
+                  MaterialName = MaterialName.Substring(0, nNulIndex);
                }
 
                try
