@@ -48,7 +48,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CAdvancedSearch
             private readonly string CS_Group_No = "Group No";
             private readonly string CS_Ext_Pres_Chart = "Ext. Pres. Chart";
             private readonly string CS_Stress_Table = "Stress Table";
-            private readonly string CS_Page_Numbero = "Page Number";
+            private readonly string CS_Page_Number = "Page Number";
             private readonly string CS_Line_Number = "Line Number";
             private readonly string CS_Composition = "Composition";//Composition
             private readonly string CS_ProductForm = "ProductForm";//ProductForm
@@ -111,7 +111,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CAdvancedSearch
             dict.Add(8, CS_Group_No);
             dict.Add(9, CS_Ext_Pres_Chart);
             dict.Add(10, CS_Stress_Table  );
-            dict.Add(11, CS_Page_Numbero  );
+            dict.Add(11, CS_Page_Number  );
             dict.Add(12, CS_Line_Number);
             return dict;
 
@@ -164,9 +164,7 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CAdvancedSearch
 
             for (int i = 0; i < oDS.Tables[0].Rows.Count; i++)
             {
-                string sTempMaterial = string.Empty;
-                sTempMaterial = MyTrimNull(oDS.Tables[0].Rows[i][0].ToString(), None);
-                dic.Add(i, sTempMaterial);
+                dic.Add(i, MyTrimNull(oDS.Tables[0].Rows[i][0].ToString(), None));
             }
 
             return dic;
@@ -176,31 +174,31 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CAdvancedSearch
         /// sDefault; any other value is trimmed. For example " 304 " becomes "304", and "0" becomes
         /// sDefault.
         /// </summary>
-        private string MyTrimNull(object var, string sDefault)
+        private string MyTrimNull(object oValue, string sDefault)
         {
-            string str1 = string.Empty;
-            string str2 = string.Empty;
-            if (string.IsNullOrEmpty(var.ToString()))
+            string sValue = string.Empty;
+            string sResult = string.Empty;
+            if (string.IsNullOrEmpty(oValue.ToString()))
             {
-                str2 = "";
+                sResult = "";
             }
             else
             {
-                str1 = var.ToString();
-                if (str1 == "0")
+                sValue = oValue.ToString();
+                if (sValue == "0")
                 {
-                    str2 = "";
+                    sResult = "";
                 }
                 else
                 {
-                    str2 = str1.Trim();
+                    sResult = sValue.Trim();
                 }
             }
-            if (str2 == "")
+            if (sResult == "")
             {
-                str2 = sDefault;
+                sResult = sDefault;
             }
-            return str2;
+            return sResult;
         }
 
         /// <summary>
