@@ -130,11 +130,11 @@ namespace BelneLia.EDR.Components.UtilityForms.FreqUseMatDB.CGeneralSearchContro
             string searchPattern = this.txtSearch.Text.ToLower();
             bool bFromBegin = false;
 
-            EDROptionBoxViewModel cb = optbSearchOption.DataContext as EDROptionBoxViewModel;
+            EDROptionBoxViewModel searchOptions = optbSearchOption.DataContext as EDROptionBoxViewModel;
             // When the first option is checked, names must start with the pattern; otherwise they
             // only need to contain it. The comparison is case-insensitive and ignores surrounding
             // spaces in names. An empty pattern matches the first item reached.
-            if (cb.SourceCollection[0].IsChecked)
+            if (searchOptions.SourceCollection[0].IsChecked)
             {
                 bFromBegin = true;
             }
