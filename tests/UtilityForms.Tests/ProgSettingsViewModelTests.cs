@@ -1,4 +1,4 @@
-// Tests of the program settings (J10): ProgSettingsViewModel over a service, settings file, databank and PDA files the test makes.
+// Tests of the program settings: ProgSettingsViewModel over a service, settings file, databank and PDA files the test makes.
 using System;
 using System.IO;
 using System.Linq;
