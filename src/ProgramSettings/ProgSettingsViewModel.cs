@@ -1966,8 +1966,8 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
         private ObservableCollection<string> GetResultForms(string appName)
         {
             // The navigation table name is the app's prefix followed by the app name.
-            var mdbPath = DBManager.DatabaseHelper2.Instance.GetNavPrefix(appName) + appName;
-            var dbResultFormTable = DBManager.DatabaseHelper2.Instance.GetEntireDataTable(mdbPath, string.Empty);
+            var navTableName = DBManager.DatabaseHelper2.Instance.GetNavPrefix(appName) + appName;
+            var dbResultFormTable = DBManager.DatabaseHelper2.Instance.GetEntireDataTable(navTableName, string.Empty);
 
             var resultForms = new ObservableCollection<string>();
 
