@@ -870,10 +870,10 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
             // The settings section is filled from the service values just assigned, so both always
             // hold the same auto-save, font and units values.
             SettingsSection.Settings.StartIn = StartInWindowsDefault ? (int)StartIn.WindowsDefault : (int)StartIn.LastFolder;
-            SettingsSection.Settings.AutoSave = (int)Service.AutoSave;
-            SettingsSection.Settings.SaveWhenStarts = (int)Service.SaveWhenStarts;
+            SettingsSection.Settings.AutoSave = Service.AutoSave;
+            SettingsSection.Settings.SaveWhenStarts = Service.SaveWhenStarts;
             SettingsSection.Settings.PrintFontName = Service.PrintFontName;
-            SettingsSection.Settings.DefaultUnits = (int)Service.DefaultUnits;
+            SettingsSection.Settings.DefaultUnits = Service.DefaultUnits;
             SettingsSection.Settings.InitialImportPropPoints = InitialImportPropPoints;
         }
 
@@ -1273,11 +1273,11 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
 
             // set properties for config file
             SettingsSection.Settings.ExpandedBrowser = Service.ExpandedBrowser ? 1 : 0;
-            SettingsSection.Settings.ExecutionControl = (int)Service.ExecutionControl;
+            SettingsSection.Settings.ExecutionControl = Service.ExecutionControl;
             // Options that only exist in config are written straight from the view-model flags.
             SettingsSection.Settings.CloseStatusForm = CloseStatusWindow ? 1 : 0;
             SettingsSection.Settings.UseSuperscriptedCharacters = UseSuperscriptedCharacters ? 1 : 0;
-            SettingsSection.Settings.ShowVariableAttributes = (int)Service.ShowVarAttributes;
+            SettingsSection.Settings.ShowVariableAttributes = Service.ShowVarAttributes;
             SettingsSection.Settings.ShowDialogueToSelectApplications = ShowDialogueToSelectApplications ? 1 : 0;
             SettingsSection.Settings.ShowSpecCustMat = ShowSpecCustMat ? 1 : 0;
             SettingsSection.Settings.ShowTrailingZeros = ShowTrailingZeros ? 1 : 0;
@@ -2700,7 +2700,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
             // value as an int.
             // With no combo or no selection (the list could not be read), the service keeps its type.
             Service.NozzleSizeSpecType = (short)(NozzleSizeSpecType?.Selection?.KeyInServer ?? Service.NozzleSizeSpecType);
-            SettingsSection.Settings.NozzleSizeSpecType = (int)Service.NozzleSizeSpecType;
+            SettingsSection.Settings.NozzleSizeSpecType = Service.NozzleSizeSpecType;
         }
 
         /// <summary>
@@ -3761,7 +3761,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
         private void SaveAdvanced()
         {
             Service.VarDragDropType = (short)_VarDragDrop;
-            SettingsSection.Settings.VarDragDropType = (int)Service.VarDragDropType;
+            SettingsSection.Settings.VarDragDropType = Service.VarDragDropType;
             // The same range rule is applied on save, so an out-of-range entry is stored as 10.
             SettingsSection.Settings.TempDiskSpace = (MaxDiskSpaceForTempFile >= 0.0 && MaxDiskSpaceForTempFile <= MaxTempDiskSpace) ? MaxDiskSpaceForTempFile : DefaultDiskSpace;
 
