@@ -712,9 +712,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
             OpenFileDialog ofd = new OpenFileDialog();
 
             // The filter lists only the XLT, XLTM and XLS extensions.
-            string strFilter = "Microsoft Excel Files (*.XLT;*.XLTM;*.XLS)|*.XLT;*.XLTM;*.XLS";
-
-            ofd.Filter = strFilter;
+            ofd.Filter = "Microsoft Excel Files (*.XLT;*.XLTM;*.XLS)|*.XLT;*.XLTM;*.XLS";
             if (ofd.ShowDialog() == true)
             {
                 // The chosen file applies to whichever application row is selected in the template
