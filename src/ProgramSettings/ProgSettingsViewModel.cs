@@ -810,7 +810,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
         private void InitGeneral()
         {
             // Start In Folder
-            StartInWindowsDefault = SettingsSection.Settings.StartIn == 0 ? true : false;
+            StartInWindowsDefault = SettingsSection.Settings.StartIn == (int)StartIn.WindowsDefault ? true : false;
 
             // Auto Save Every
             AutoSaveEvery = Service.AutoSave > 0 ? true : false;
