@@ -114,7 +114,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
 
         private static string DefaultCustomizedDBFolder = Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.Personal),
-            string.Format("{0} {1}", "BelneLia\\Aspen Exchanger Design and Rating", "V12")); // Windows Default - My Documents\BelneLia\Aspen Exchanger Design and Rating V12
+            string.Format("{0} {1}", "BelneLia\\Aspen Exchanger Design and Rating", EDRVersionInfo.VisibleVersionName)); // Windows Default - My Documents\BelneLia\Aspen Exchanger Design and Rating V12
 
         private static readonly double MaxTempDiskSpace = 1e300;        // maximum disk space for temporary files
         private static readonly double DefaultDiskSpace = 10.0;         // Default disk space for temporary files
