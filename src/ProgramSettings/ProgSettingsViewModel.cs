@@ -114,7 +114,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
 
         private static string DefaultCustomizedDBFolder = Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.Personal),
-            string.Format("{0} {1}", "BelneLia\\Aspen Exchanger Design and Rating", "V12")); // Windows Default - My Documents\BelneLia\Aspen Exchanger Design and Rating V12
+            string.Format("{0} {1}", "BelneLia\\Aspen Exchanger Design and Rating", EDRVersionInfo.VisibleVersionName)); // Windows Default - My Documents\BelneLia\Aspen Exchanger Design and Rating V12
 
         private static readonly double MaxTempDiskSpace = 1e300;        // maximum disk space for temporary files
         private static readonly double DefaultDiskSpace = 10.0;         // Default disk space for temporary files
@@ -712,9 +712,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
             OpenFileDialog ofd = new OpenFileDialog();
 
             // The filter lists only the XLT, XLTM and XLS extensions.
-            string strFilter = "Microsoft Excel Files (*.XLT;*.XLTM;*.XLS)|*.XLT;*.XLTM;*.XLS";
-
-            ofd.Filter = strFilter;
+            ofd.Filter = "Microsoft Excel Files (*.XLT;*.XLTM;*.XLS)|*.XLT;*.XLTM;*.XLS";
             if (ofd.ShowDialog() == true)
             {
                 // The chosen file applies to whichever application row is selected in the template
@@ -812,7 +810,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
         private void InitGeneral()
         {
             // Start In Folder
-            StartInWindowsDefault = SettingsSection.Settings.StartIn == 0 ? true : false;
+            StartInWindowsDefault = SettingsSection.Settings.StartIn == (int)StartIn.WindowsDefault ? true : false;
 
             // Auto Save Every
             AutoSaveEvery = Service.AutoSave > 0 ? true : false;
@@ -870,10 +868,10 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
             // The settings section is filled from the service values just assigned, so both always
             // hold the same auto-save, font and units values.
             SettingsSection.Settings.StartIn = StartInWindowsDefault ? (int)StartIn.WindowsDefault : (int)StartIn.LastFolder;
-            SettingsSection.Settings.AutoSave = (int)Service.AutoSave;
-            SettingsSection.Settings.SaveWhenStarts = (int)Service.SaveWhenStarts;
+            SettingsSection.Settings.AutoSave = Service.AutoSave;
+            SettingsSection.Settings.SaveWhenStarts = Service.SaveWhenStarts;
             SettingsSection.Settings.PrintFontName = Service.PrintFontName;
-            SettingsSection.Settings.DefaultUnits = (int)Service.DefaultUnits;
+            SettingsSection.Settings.DefaultUnits = Service.DefaultUnits;
             SettingsSection.Settings.InitialImportPropPoints = InitialImportPropPoints;
         }
 
@@ -1273,11 +1271,11 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
 
             // set properties for config file
             SettingsSection.Settings.ExpandedBrowser = Service.ExpandedBrowser ? 1 : 0;
-            SettingsSection.Settings.ExecutionControl = (int)Service.ExecutionControl;
+            SettingsSection.Settings.ExecutionControl = Service.ExecutionControl;
             // Options that only exist in config are written straight from the view-model flags.
             SettingsSection.Settings.CloseStatusForm = CloseStatusWindow ? 1 : 0;
             SettingsSection.Settings.UseSuperscriptedCharacters = UseSuperscriptedCharacters ? 1 : 0;
-            SettingsSection.Settings.ShowVariableAttributes = (int)Service.ShowVarAttributes;
+            SettingsSection.Settings.ShowVariableAttributes = Service.ShowVarAttributes;
             SettingsSection.Settings.ShowDialogueToSelectApplications = ShowDialogueToSelectApplications ? 1 : 0;
             SettingsSection.Settings.ShowSpecCustMat = ShowSpecCustMat ? 1 : 0;
             SettingsSection.Settings.ShowTrailingZeros = ShowTrailingZeros ? 1 : 0;
@@ -1966,8 +1964,8 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
         private ObservableCollection<string> GetResultForms(string appName)
         {
             // The navigation table name is the app's prefix followed by the app name.
-            var mdbPath = DBManager.DatabaseHelper2.Instance.GetNavPrefix(appName) + appName;
-            var dbResultFormTable = DBManager.DatabaseHelper2.Instance.GetEntireDataTable(mdbPath, string.Empty);
+            var navTableName = DBManager.DatabaseHelper2.Instance.GetNavPrefix(appName) + appName;
+            var dbResultFormTable = DBManager.DatabaseHelper2.Instance.GetEntireDataTable(navTableName, string.Empty);
 
             var resultForms = new ObservableCollection<string>();
 
@@ -2700,7 +2698,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
             // value as an int.
             // With no combo or no selection (the list could not be read), the service keeps its type.
             Service.NozzleSizeSpecType = (short)(NozzleSizeSpecType?.Selection?.KeyInServer ?? Service.NozzleSizeSpecType);
-            SettingsSection.Settings.NozzleSizeSpecType = (int)Service.NozzleSizeSpecType;
+            SettingsSection.Settings.NozzleSizeSpecType = Service.NozzleSizeSpecType;
         }
 
         /// <summary>
@@ -3761,7 +3759,7 @@ namespace BelneLia.EDR.Components.UtilityForms.ProgramSettings
         private void SaveAdvanced()
         {
             Service.VarDragDropType = (short)_VarDragDrop;
-            SettingsSection.Settings.VarDragDropType = (int)Service.VarDragDropType;
+            SettingsSection.Settings.VarDragDropType = Service.VarDragDropType;
             // The same range rule is applied on save, so an out-of-range entry is stored as 10.
             SettingsSection.Settings.TempDiskSpace = (MaxDiskSpaceForTempFile >= 0.0 && MaxDiskSpaceForTempFile <= MaxTempDiskSpace) ? MaxDiskSpaceForTempFile : DefaultDiskSpace;
 
