@@ -31,7 +31,7 @@ namespace BelneLia.EDR.Components.UtilityForms
             /// </summary>
             private static void OnEnabledPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
             {
-                ((sender as PropertyBridgeObject)._vm as RunModeEDRComboBoxViewModel).Enabled = !(bool)e.NewValue;
+                (sender as PropertyBridgeObject)._vm.Enabled = !(bool)e.NewValue;
             }
 
             public bool Enabled
@@ -130,7 +130,7 @@ namespace BelneLia.EDR.Components.UtilityForms
             }
             var cbo = new RunModeEDRComboBoxViewModel(pApp, bag);
             comboBoxViewModels.Add(key, cbo);
-            return cbo as RunModeEDRComboBoxViewModel;
+            return cbo;
         }
 
         protected RunModeEDRComboBoxViewModel(IATVApp pApp, EDRPropertyBag propertyBag) : base(pApp, propertyBag)

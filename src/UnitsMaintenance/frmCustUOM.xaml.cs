@@ -118,7 +118,7 @@ namespace BelneLia.EDR.Components.UtilityForms.UnitsMaintenance
 
             // A lone separator is expanded to "0" + separator + the new digit, and the caret moves
             // to the end.
-            if (((TextBox)sender).Text == symbol)
+            if (tb.Text == symbol)
             {
                 tb.Text = "0" + symbol + e.Text;
                 tb.Select(tb.Text.Length, 0);
