@@ -326,16 +326,16 @@ namespace BelneLia.EDR.Components.UtilityForms.UnitsMaintenance
             if (userIndex != int.MaxValue)
                 count = userIndex;
 
-            ObservableCollection<string> temp = new ObservableCollection<string>();
+            ObservableCollection<string> userUnits = new ObservableCollection<string>();
 
             for (int i = count; i < collection.Count; i++)
             {
-                temp.Add(collection[i]);
+                userUnits.Add(collection[i]);
             }
 
             for (int j = 0; j < selectedItems.Length; j++)
             {
-                if (!(temp.Contains(selectedItems[j], StringComparer.OrdinalIgnoreCase)))
+                if (!(userUnits.Contains(selectedItems[j], StringComparer.OrdinalIgnoreCase)))
                     selectedItems[j] = SpecialCharacterHelper.ReplaceUnitSpecialCode(selectedItems[j], false);
             }
         }
