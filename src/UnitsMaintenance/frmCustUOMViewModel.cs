@@ -283,8 +283,7 @@ namespace BelneLia.EDR.Components.UtilityForms.UnitsMaintenance
 
             SelectedUOMIndex = Service.DefaultUnits - 1;
 
-            DataTable table = new DataTable();
-            table = DatabaseManager.DatabaseHelper2.Instance.GetOrderedDataTable("PQCategory", "Category", mUOMDatabase);
+            DataTable table = DatabaseManager.DatabaseHelper2.Instance.GetOrderedDataTable("PQCategory", "Category", mUOMDatabase);
             // Both lists take the categories in the same sorted order from one query.
             ListBoxPQs = new ObservableCollection<string>
                 (table.Rows.Cast<DataRow>().Select(x => x["Category"]).Cast<string>());
