@@ -951,7 +951,7 @@ namespace BelneLia.EDR.Components.UtilityForms.UnitsMaintenance
 
             // The category's row position in the unsorted PQCategory table. The same position
             // indexes each set column below, so both reads must see the same row order.
-            int dsCategory = table.Rows.Cast<DataRow>().Select(x => x["Category"].ToString()).ToList().IndexOf(categoryText);
+            int categoryIndex = table.Rows.Cast<DataRow>().Select(x => x["Category"].ToString()).ToList().IndexOf(categoryText);
 
             DataTable tableDefault = DatabaseManager.DatabaseHelper2.Instance.GetOrderedDataTable("tbl" + categoryText, "ID", mUOMDatabase);
 
@@ -960,12 +960,12 @@ namespace BelneLia.EDR.Components.UtilityForms.UnitsMaintenance
 
             string[] defaultItems =
             {
-                table.Rows.Cast<DataRow>().Select(x => x["US"].ToString()).ElementAt(dsCategory),
-                table.Rows.Cast<DataRow>().Select(x => x["SI"].ToString()).ElementAt(dsCategory),
-                table.Rows.Cast<DataRow>().Select(x => x["Metric"].ToString()).ElementAt(dsCategory),
-                table.Rows.Cast<DataRow>().Select(x => x["User1"].ToString()).ElementAt(dsCategory),
-                table.Rows.Cast<DataRow>().Select(x => x["User2"].ToString()).ElementAt(dsCategory),
-                table.Rows.Cast<DataRow>().Select(x => x["User3"].ToString()).ElementAt(dsCategory),
+                table.Rows.Cast<DataRow>().Select(x => x["US"].ToString()).ElementAt(categoryIndex),
+                table.Rows.Cast<DataRow>().Select(x => x["SI"].ToString()).ElementAt(categoryIndex),
+                table.Rows.Cast<DataRow>().Select(x => x["Metric"].ToString()).ElementAt(categoryIndex),
+                table.Rows.Cast<DataRow>().Select(x => x["User1"].ToString()).ElementAt(categoryIndex),
+                table.Rows.Cast<DataRow>().Select(x => x["User2"].ToString()).ElementAt(categoryIndex),
+                table.Rows.Cast<DataRow>().Select(x => x["User3"].ToString()).ElementAt(categoryIndex),
             };
 
             // Stored defaults can differ in case from the unit list. Replacing the list entry with
