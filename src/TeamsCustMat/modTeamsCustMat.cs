@@ -101,13 +101,13 @@ namespace BelneLia.EDR.Components.UtilityForms.TeamsCustMat
 
         static modTeamsCustMat()
         {
-            bool listFlag = false;
+            bool listFound = false;
 
             try
             {
                 // Runs once per AppDomain; if the service or list is unavailable the error is
                 // logged and customMaterials stays null.
-                IATVList materialList = Service.GetList("MatGeneric", Service.Language, ref listFlag);
+                IATVList materialList = Service.GetList("MatGeneric", Service.Language, ref listFound);
                 List<int> materialNumbers = new List<int>();
                 foreach (KeyValuePair<string, IATVItem> item in materialList)
                 {
