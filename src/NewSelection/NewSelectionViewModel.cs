@@ -46,8 +46,8 @@ namespace BelneLia.EDR.Components.UtilityForms.NewSelection
         /// </summary>
         public void ExecuteCreateCommand(object? args)
         {
-            StackPanel? theChosenItem = args as StackPanel;
-            if (theChosenItem is null)
+            StackPanel? checkBoxPanel = args as StackPanel;
+            if (checkBoxPanel is null)
             {
                 return;
             }
@@ -59,7 +59,7 @@ namespace BelneLia.EDR.Components.UtilityForms.NewSelection
             }
 
             string parameter = string.Empty;
-            foreach (EDRApplicationMenuCheckBox item in theChosenItem.Children)
+            foreach (EDRApplicationMenuCheckBox item in checkBoxPanel.Children)
             {
                 if (item.IsChecked)
                 {
@@ -81,7 +81,7 @@ namespace BelneLia.EDR.Components.UtilityForms.NewSelection
 
             // Boxes are unchecked afterwards so reopening starts clear; every child must be an
             // EDRApplicationMenuCheckBox or the cast throws.
-            foreach (var item in theChosenItem.Children)
+            foreach (var item in checkBoxPanel.Children)
             {
                 ((EDRApplicationMenuCheckBox)item).IsChecked = false;
             }
@@ -92,13 +92,13 @@ namespace BelneLia.EDR.Components.UtilityForms.NewSelection
         /// </summary>
         private bool CanExecuteCreateCommand(object? args)
         {
-            StackPanel? theChosenItem = args as StackPanel;
-            if (theChosenItem is null)
+            StackPanel? checkBoxPanel = args as StackPanel;
+            if (checkBoxPanel is null)
             {
                 return false;
             }
 
-            foreach (var item in theChosenItem.Children)
+            foreach (var item in checkBoxPanel.Children)
             {
                 if (((EDRApplicationMenuCheckBox)item).IsChecked)
                 {
