@@ -128,11 +128,11 @@ namespace BelneLia.EDR.Components.UtilityForms.DialogueSelectApps
             // IsChecked.Value assumes two-state boxes; a null (indeterminate) state would throw.
             if (CheckBoxDictionary.Values.Where(x => x.IsChecked.Value).Count() > 0)
             {
-                BtnOKCaption.IsEnabled = true;
+                btnOK.IsEnabled = true;
             }
             else
             {
-                BtnOKCaption.IsEnabled = false;
+                btnOK.IsEnabled = false;
             }
         }
 
