@@ -1,4 +1,4 @@
-// Tests of the recap customisation (J6): CustRecapViewModel over an app's recap arrays and RecapVariables.
+// Tests of the recap customisation: CustRecapViewModel over an app's recap arrays and RecapVariables.
 using ATVInterfaces;
 using ATVInterfacesVB;
 using BelneLia.EDR.Components.UtilityForms.CustRecap;

@@ -1,4 +1,4 @@
-// Tests of the dialogs the host creates: J19 run status and J21 Teams custom material (the other dialogs are WPF only).
+// Tests of the dialogs the host creates: the run status and the Teams custom material (the other dialogs are WPF only).
 using System;
 using System.IO;
 using ATVInterfaces;

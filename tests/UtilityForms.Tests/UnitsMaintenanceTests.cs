@@ -1,4 +1,4 @@
-// Tests of the units maintenance (J12): frmCustUOMViewModel over a UOM.MDF the test makes, copied into the customised folder.
+// Tests of the units maintenance: frmCustUOMViewModel over a UOM.MDF the test makes, copied into the customised folder.
 using System;
 using System.Data;
 using System.IO;
