@@ -283,8 +283,7 @@ namespace BelneLia.EDR.Components.UtilityForms.UnitsMaintenance
 
             SelectedUOMIndex = Service.DefaultUnits - 1;
 
-            DataTable table = new DataTable();
-            table = DatabaseManager.DatabaseHelper2.Instance.GetOrderedDataTable("PQCategory", "Category", mUOMDatabase);
+            DataTable table = DatabaseManager.DatabaseHelper2.Instance.GetOrderedDataTable("PQCategory", "Category", mUOMDatabase);
             // Both lists take the categories in the same sorted order from one query.
             ListBoxPQs = new ObservableCollection<string>
                 (table.Rows.Cast<DataRow>().Select(x => x["Category"]).Cast<string>());
@@ -326,16 +325,16 @@ namespace BelneLia.EDR.Components.UtilityForms.UnitsMaintenance
             if (userIndex != int.MaxValue)
                 count = userIndex;
 
-            ObservableCollection<string> temp = new ObservableCollection<string>();
+            ObservableCollection<string> userUnits = new ObservableCollection<string>();
 
             for (int i = count; i < collection.Count; i++)
             {
-                temp.Add(collection[i]);
+                userUnits.Add(collection[i]);
             }
 
             for (int j = 0; j < selectedItems.Length; j++)
             {
-                if (!(temp.Contains(selectedItems[j], StringComparer.OrdinalIgnoreCase)))
+                if (!(userUnits.Contains(selectedItems[j], StringComparer.OrdinalIgnoreCase)))
                     selectedItems[j] = SpecialCharacterHelper.ReplaceUnitSpecialCode(selectedItems[j], false);
             }
         }
@@ -952,7 +951,7 @@ namespace BelneLia.EDR.Components.UtilityForms.UnitsMaintenance
 
             // The category's row position in the unsorted PQCategory table. The same position
             // indexes each set column below, so both reads must see the same row order.
-            int dsCategory = table.Rows.Cast<DataRow>().Select(x => x["Category"].ToString()).ToList().IndexOf(categoryText);
+            int categoryIndex = table.Rows.Cast<DataRow>().Select(x => x["Category"].ToString()).ToList().IndexOf(categoryText);
 
             DataTable tableDefault = DatabaseManager.DatabaseHelper2.Instance.GetOrderedDataTable("tbl" + categoryText, "ID", mUOMDatabase);
 
@@ -961,12 +960,12 @@ namespace BelneLia.EDR.Components.UtilityForms.UnitsMaintenance
 
             string[] defaultItems =
             {
-                table.Rows.Cast<DataRow>().Select(x => x["US"].ToString()).ElementAt(dsCategory),
-                table.Rows.Cast<DataRow>().Select(x => x["SI"].ToString()).ElementAt(dsCategory),
-                table.Rows.Cast<DataRow>().Select(x => x["Metric"].ToString()).ElementAt(dsCategory),
-                table.Rows.Cast<DataRow>().Select(x => x["User1"].ToString()).ElementAt(dsCategory),
-                table.Rows.Cast<DataRow>().Select(x => x["User2"].ToString()).ElementAt(dsCategory),
-                table.Rows.Cast<DataRow>().Select(x => x["User3"].ToString()).ElementAt(dsCategory),
+                table.Rows.Cast<DataRow>().Select(x => x["US"].ToString()).ElementAt(categoryIndex),
+                table.Rows.Cast<DataRow>().Select(x => x["SI"].ToString()).ElementAt(categoryIndex),
+                table.Rows.Cast<DataRow>().Select(x => x["Metric"].ToString()).ElementAt(categoryIndex),
+                table.Rows.Cast<DataRow>().Select(x => x["User1"].ToString()).ElementAt(categoryIndex),
+                table.Rows.Cast<DataRow>().Select(x => x["User2"].ToString()).ElementAt(categoryIndex),
+                table.Rows.Cast<DataRow>().Select(x => x["User3"].ToString()).ElementAt(categoryIndex),
             };
 
             // Stored defaults can differ in case from the unit list. Replacing the list entry with
