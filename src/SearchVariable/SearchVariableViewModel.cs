@@ -594,7 +594,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
                                             // Combo-edit results are trimmed by TrimNum with 2
                                             // passed as its argument, not by the unit's decimal
                                             // setting.
-                                            strToDo = this._atvService.TrimNum(EDRControlHelper.CDouble(strToDo), (object)2) + arr.get_Text2(row, set);
+                                            strToDo = this._atvService.TrimNum(EDRControlHelper.CDouble(strToDo), 2) + arr.get_Text2(row, set);
                                         }
                                         else
                                         {
@@ -874,7 +874,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
             string toSearch = e.Argument as string;
             var i = 0;
             // Set search critea
-            if (this.SearchInOptions == SearchInOption.All || this.SearchInOptions == 0)
+            if (this.SearchInOptions == SearchInOption.All || this.SearchInOptions == SearchInOption.Undefined)
             {
                 this._TotalCount = this.App.Scalars.Count + this.App.Arrays.Count + this.App.ResultScalars.Count + this.App.ResultArrays.Count;
             }
@@ -890,7 +890,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
             VariableItems itemsFromIndex = null;
             // Only Tasc uses the search index. Its hits are added first and counted in the total,
             // so progress reaches the maximum only after every variable has been visited.
-            if (this.App.Name == "Tasc")
+            if (this.App.Name == CS_Tasc)
             {
                 itemsFromIndex = this.AddItemsFromSearchIndex(toSearch);
                 this._TotalCount += itemsFromIndex.Count;
