@@ -134,15 +134,15 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
         /// flags, and reports whether any of them matches. Scalars and arrays are handled; any
         /// other object, or a variable that gives no candidate strings, never matches.
         /// </summary>
-        private bool IsMatch(string toSearch, object obj, bool isResultArray)
+        private bool IsMatch(string toSearch, object variable, bool isResultArray)
         {
-            if (obj == null)
+            if (variable == null)
             {
                 return false;
             }
             List<string> candidateToSearch = new List<string>();
             bool isValidVariable = false;
-            var variableScalar = obj as IATVScalar;
+            var variableScalar = variable as IATVScalar;
             if (variableScalar != null)
             {
                 isValidVariable = true;
@@ -163,7 +163,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
 
             if (!isValidVariable)
             {
-                var variableArray = obj as IATVArray;
+                var variableArray = variable as IATVArray;
                 if (variableArray != null)
                 {
                     isValidVariable = true;
@@ -250,21 +250,21 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
         /// </summary>
         private void SetMatName(IATVArray atvArray, int row)
         {
-            int Num = 0;
+            int materialKind = 0;
             if (atvArray.VType == "MatGeneric" || atvArray.VType == "MatGenericNoTeams" || atvArray.VType == "HTFSMatGeneric" || atvArray.VType == "HTFSMatGenericNoTeams")
             {
-                Num = 1;
+                materialKind = 1;
             }
             else if (atvArray.VType == "GasketMtl" || atvArray.VType == "HTFSGasketMtl")
             {
-                Num = 2;
+                materialKind = 2;
             }
             else
             {
-                Num = 0;
+                materialKind = 0;
             }
 
-            string name = this._atvService.GetMaterialName(atvArray.get_szValues2((short)row, 0), (short)Num);
+            string name = this._atvService.GetMaterialName(atvArray.get_szValues2((short)row, 0), (short)materialKind);
             atvArray.set_Text((short)row, name);
         }
 
@@ -314,7 +314,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
         /// </summary>
         private void GetInputArrayValue(string toSearch, IATVArray arr, List<string> strList)
         {
-            string App = string.Empty;
+            string streamSuffix = string.Empty;
             IATVUOMCls Uoms = this._atvService.GetUom(arr.VType);
             int decPlace = -1;
             if (Uoms != null)
@@ -333,11 +333,11 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
                     // stream 1 reads the scalar "NumCurvHS".
                     if (this.App.Name == CS_Tasc)
                     {
-                        App = j == 1 ? "HS" : "CS";
+                        streamSuffix = j == 1 ? "HS" : "CS";
                     }
                     else
                     {
-                        App = j == 1 ? "TS" : "OT";
+                        streamSuffix = j == 1 ? "TS" : "OT";
                     }
 
                     // Any exception skips the rest of that stream only. The remaining streams are
@@ -346,7 +346,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
                     {
                         if (this.App.Name == CS_Tasc || this.App.Name == CS_Acol)
                         {
-                            lNoCurves = Convert.ToInt16(this.App.Scalars["NumCurv" + App].get_Value(string.Empty));
+                            lNoCurves = Convert.ToInt16(this.App.Scalars["NumCurv" + streamSuffix].get_Value(string.Empty));
                         }
                         else
                         {
@@ -477,7 +477,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
         /// </summary>
         private void GetResultArrayValue(string toSearch, IATVArray arr, List<string> strList)
         {
-            string App = string.Empty;
+            string streamSuffix = string.Empty;
             IATVUOMCls Uoms = this._atvService.GetUom(arr.VType);
             int decPlace = -1;
             if (Uoms != null)
@@ -492,18 +492,18 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
                 {
                     if (this.App.Name == CS_Tasc)
                     {
-                        App = j == 1 ? "HS" : "CS";
+                        streamSuffix = j == 1 ? "HS" : "CS";
                     }
                     else
                     {
-                        App = j == 1 ? "TS" : "OT";
+                        streamSuffix = j == 1 ? "TS" : "OT";
                     }
 
                     try
                     {
                         if (this.App.Name == CS_Tasc || this.App.Name == CS_Acol)
                         {
-                            lNoCurves = Convert.ToInt16(this.App.Scalars["NumCurv" + App].get_Value(string.Empty));
+                            lNoCurves = Convert.ToInt16(this.App.Scalars["NumCurv" + streamSuffix].get_Value(string.Empty));
                         }
                         else
                         {
