@@ -183,15 +183,15 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
                 return;
             }
 
-            var headerClicked = (e.OriginalSource as GridViewColumnHeader).Column;
-            if (headerClicked == null)
+            var columnClicked = (e.OriginalSource as GridViewColumnHeader).Column;
+            if (columnClicked == null)
             {
                 return;
             }
 
             // The sort key is the column's display binding path, so every sortable column needs a
             // Binding in DisplayMemberBinding.
-            var propertyName = (headerClicked.DisplayMemberBinding as Binding).Path.Path;
+            var propertyName = (columnClicked.DisplayMemberBinding as Binding).Path.Path;
             SortListView(sender as ListView, propertyName);
         }
 
@@ -339,12 +339,12 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
         /// of that name, and a plain name string is checked against both. Each grid is added at
         /// most once.
         /// </summary>
-        private List<Infrastructure.CommonViewModel.EDRControlViewModel> GetSelectedControls(object var, List<BelneLia.EDR.Infrastructure.CommonViewModel.EDRControlViewModel> controls)
+        private List<Infrastructure.CommonViewModel.EDRControlViewModel> GetSelectedControls(object variable, List<BelneLia.EDR.Infrastructure.CommonViewModel.EDRControlViewModel> controls)
         {
             var ret = new List<Infrastructure.CommonViewModel.EDRControlViewModel>();
-            if (var is ATVInterfacesVB.IATVScalar)
+            if (variable is ATVInterfacesVB.IATVScalar)
             {
-                var scalarVar = var as ATVInterfacesVB.IATVScalar;
+                var scalarVar = variable as ATVInterfacesVB.IATVScalar;
                 foreach (var ctl in controls)
                 {
                     if (ctl.VariableName == scalarVar.VName)
@@ -353,9 +353,9 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
                     }
                 }
             }
-            else if (var is ATVInterfacesVB.IATVArray)
+            else if (variable is ATVInterfacesVB.IATVArray)
             {
-                var arrayVar = var as ATVInterfacesVB.IATVArray;
+                var arrayVar = variable as ATVInterfacesVB.IATVArray;
                 foreach (var ctl in controls)
                 {
                     if (!(ctl is Infrastructure.CommonViewModel.EDRBaseGridViewModel))
@@ -372,9 +372,9 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
                     }
                 }
             }
-            else if (var is string)
+            else if (variable is string)
             {
-                var varStr = (string)var;
+                var varStr = (string)variable;
                 foreach (var ctl in controls)
                 {
                     if (ctl is Infrastructure.CommonViewModel.EDRBaseGridViewModel)
@@ -441,8 +441,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
             {
                 return null;
             }
-            var param = new LoadPropertyViewParameter { AppName = _Model.App.Name, StreamNumber = DefaultStream, ViewType = proViewType };
-            return param;
+            return new LoadPropertyViewParameter { AppName = _Model.App.Name, StreamNumber = DefaultStream, ViewType = proViewType };
         }
 
         private FormView GetLoadedFormView()
@@ -467,9 +466,8 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
             {
                 return;
             }
-            FormView formView = null;
             var viewParameter = new LoadViewParameter { AppName = _Model.App.Name, FormNodeKey = formKey, ViewKey = regionKey };
-            formView = _Model.RegionManager.Regions[regionKey].GetView(formKey) as FormView;
+            var formView = _Model.RegionManager.Regions[regionKey].GetView(formKey) as FormView;
             if (formView == null)
             {
                 // Nothing will call FormView_Loaded: the preview or the Go to ends here.
@@ -864,7 +862,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchVariable
             }
 
             grdPreview.Children.Remove(firstView);
-            var targetItemsControl = (ItemsControl)(latterView.Parent as Infrastructure.Controls.TearOffItemsControl);
+            ItemsControl targetItemsControl = latterView.Parent as Infrastructure.Controls.TearOffItemsControl;
             // The tab container was cleared before the copy was added, so index 0 holds the single
             // view being swapped out.
             targetItemsControl.Items.RemoveAt(0);
