@@ -16,7 +16,7 @@ namespace BelneLia.EDR.Components.UtilityForms
     /// </summary>
     public class SearchVariableLauncher
     {
-        private static SearchVariableLauncher _VarExplorerLauncher;
+        private static SearchVariableLauncher _SearchVariableLauncher;
         private SearchVariableViewModel _Model;
         private Window _Parent;
         private SearchVariableDlg _View;
@@ -35,10 +35,10 @@ namespace BelneLia.EDR.Components.UtilityForms
 
         public static SearchVariableLauncher GetSearchVariableLauncher()
         {
-            if (_VarExplorerLauncher == null)
-                _VarExplorerLauncher = new SearchVariableLauncher();
+            if (_SearchVariableLauncher == null)
+                _SearchVariableLauncher = new SearchVariableLauncher();
 
-            return _VarExplorerLauncher;
+            return _SearchVariableLauncher;
         }
 
         /// <summary>
