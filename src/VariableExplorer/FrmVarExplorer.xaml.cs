@@ -56,8 +56,8 @@ namespace BelneLia.EDR.Components.UtilityForms.VariableExplorer
         /// </summary>
         private void Item_PreviewMouseMove(object sender, MouseEventArgs e)
         {
-            Point GripmousePos = e.GetPosition(null);
-            Vector dragDistance = startPoint - GripmousePos;
+            Point mousePos = e.GetPosition(null);
+            Vector dragDistance = startPoint - mousePos;
 
             if (e.LeftButton == MouseButtonState.Pressed &&
                 Math.Abs(dragDistance.X) >= SystemParameters.MinimumHorizontalDragDistance &&
@@ -85,8 +85,8 @@ namespace BelneLia.EDR.Components.UtilityForms.VariableExplorer
         /// </summary>
         private void Header_Click(object sender, RoutedEventArgs e)
         {
-            var templistView = sender as ListView;
-            if (templistView == null)
+            var listView = sender as ListView;
+            if (listView == null)
                 return;
 
             var headerClicked = e.OriginalSource as GridViewColumnHeader;
@@ -97,7 +97,7 @@ namespace BelneLia.EDR.Components.UtilityForms.VariableExplorer
             if (string.IsNullOrEmpty(sortKey))
                 return;
 
-            SortListView(templistView, sortKey);
+            SortListView(listView, sortKey);
         }
 
         private void SortListView(ListView list, string propertyName)
@@ -114,9 +114,9 @@ namespace BelneLia.EDR.Components.UtilityForms.VariableExplorer
         {
             System.Collections.IList list = this.varList.SelectedItems;
             string clipboardContent = string.Empty;
-            foreach (object lst in list)
+            foreach (object item in list)
             {
-                VarPropertyItem varProperty = lst as VarPropertyItem;
+                VarPropertyItem varProperty = item as VarPropertyItem;
                 if (varProperty != null)
                 {
                     // Writes one tab-separated line per selected row, for example
