@@ -1,4 +1,4 @@
-// Tests of the enhanced-surface search (J2) and queries (J26) on an EnhancedSurfaces file the test makes.
+// Tests of the enhanced-surface search and queries on an EnhancedSurfaces file the test makes.
 using System;
 using System.IO;
 using System.Linq;
