@@ -107,13 +107,13 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchEnhancements
 
             var idIndex = shellTable.Columns.IndexOf(DataColumnId);
             var nameIndex = shellTable.Columns.IndexOf("Name");
-            var IDenficationIndex = shellTable.Columns.IndexOf("Identification");
+            var identificationIndex = shellTable.Columns.IndexOf("Identification");
             for (var k = 0; k < shellTable.Rows.Count; k++)
             {
                 int result;
                 _allShellEnhancements.Add(new EnhancementItem
                 {
-                    Id = shellTable.Rows[k][IDenficationIndex].ToString(),
+                    Id = shellTable.Rows[k][identificationIndex].ToString(),
                     Name = shellTable.Rows[k][nameIndex].ToString(),
                     InternalId = int.TryParse(shellTable.Rows[k][idIndex].ToString(), out result) ? result : 0
                 });
@@ -355,15 +355,15 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchEnhancements
             return dataTable;
         }
 
-        private double? GetDoubleValue(object obj)
+        private double? GetDoubleValue(object value)
         {
-            if (obj == null)
+            if (value == null)
             {
                 return null;
             }
 
             double result;
-            return double.TryParse(obj.ToString(), out result) ? (double?)result : null;
+            return double.TryParse(value.ToString(), out result) ? (double?)result : null;
         }
 
         private void UpdateData(ExchangerSide side, int internalId)
