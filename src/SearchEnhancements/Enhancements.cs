@@ -236,9 +236,9 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchEnhancements
                     {
                         result[k] = new EnhancementDataItem
                         {
-                            Co = tubeTable.Rows[k][2].ToString(),
-                            F = tubeTable.Rows[k][3].ToString(),
-                            Re = tubeTable.Rows[k][1].ToString()
+                            Co = tubeTable.Rows[k][DataRowCo].ToString(),
+                            F = tubeTable.Rows[k][DataRowF].ToString(),
+                            Re = tubeTable.Rows[k][DataRowRe].ToString()
                         };
                     }
                     break;
@@ -249,9 +249,9 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchEnhancements
                     {
                         result[k] = new EnhancementDataItem
                         {
-                            Co = shellTable.Rows[k][2].ToString(),
-                            F = shellTable.Rows[k][3].ToString(),
-                            Re = shellTable.Rows[k][1].ToString()
+                            Co = shellTable.Rows[k][DataRowCo].ToString(),
+                            F = shellTable.Rows[k][DataRowF].ToString(),
+                            Re = shellTable.Rows[k][DataRowRe].ToString()
                         };
                     }
                     break;
@@ -302,18 +302,18 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchEnhancements
                     break;
                 }
                 var row = dataTable.NewRow();
-                row[0] = internalId;
+                row[DataRowID] = internalId;
                 if (yValue.HasValue)
                 {
-                    row[2] = yValue.Value.ToString();
+                    row[DataRowCo] = yValue.Value.ToString();
                 }
                 if (xValue.HasValue)
                 {
-                    row[1] = xValue.Value.ToString();
+                    row[DataRowRe] = xValue.Value.ToString();
                 }
                 if (fValue.HasValue)
                 {
-                    row[3] = fValue.Value.ToString();
+                    row[DataRowF] = fValue.Value.ToString();
                 }
 
                 dataTable.Rows.Add(row);
@@ -335,18 +335,18 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchEnhancements
                     break;
                 }
                 var row = dataTable.NewRow();
-                row[0] = internalId;
+                row[DataRowID] = internalId;
                 if (yValue.HasValue)
                 {
-                    row[2] = yValue.Value.ToString();
+                    row[DataRowCo] = yValue.Value.ToString();
                 }
                 if (xValue.HasValue)
                 {
-                    row[1] = xValue.Value.ToString();
+                    row[DataRowRe] = xValue.Value.ToString();
                 }
                 if (fValue.HasValue)
                 {
-                    row[3] = fValue.Value.ToString();
+                    row[DataRowF] = fValue.Value.ToString();
                 }
 
                 dataTable.Rows.Add(row);
