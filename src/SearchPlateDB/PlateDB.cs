@@ -80,8 +80,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchPlateDB
             // MDF will always exist - however, if blank it wont have any data, so Manufacturer rows will be 0 
             if (File.Exists(plateUserDataBase))
             {
-                DataTable Punsortedtable = DatabaseHelper2.Instance.GetOrderedDataTable("Manufacturers", "ManufacturerID", plateUserDataBase);
-                foreach (DataRow row in Punsortedtable.Rows)
+                foreach (DataRow row in DatabaseHelper2.Instance.GetOrderedDataTable("Manufacturers", "ManufacturerID", plateUserDataBase).Rows)
                 {
                     var s = Convert.ToString(row["ManufacturerName"]);
                     // The duplicate check uses the bare name while the added entry has a "*", so a
