@@ -228,7 +228,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchPlateDB
             // Unit system 0 or less leaves the previous units and unit labels unchanged.
             var unitSystem = Convert.ToInt32(plateRow["UnitSystem"]);
             if (unitSystem > 0)
-                FillUnitStream(unitSystem, result);
+                FillUnitSystem(unitSystem, result);
 
             var plateID = Convert.ToInt32(plateRow["PlateID"]);
             FillAngles(plateID, isuserdb, result);
@@ -241,7 +241,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchPlateDB
         /// any other value is kept as it is. A result of 1 means inches and ft2; anything else
         /// means mm and m2.
         /// </summary>
-        private void FillUnitStream(int unitSystem, SearchPlateDBResult result)
+        private void FillUnitSystem(int unitSystem, SearchPlateDBResult result)
         {
             switch (unitSystem)
             {
