@@ -54,7 +54,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchLowFinTubes
             }
         }
 
-        private string selectedVendor = "All";
+        private string selectedVendor = LowFinTubes.StrAllVendor;
         public string SelectedVendor
         {
             get { return this.selectedVendor; }
@@ -114,7 +114,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchLowFinTubes
             }
             // The table is converted to unit 1 before the row is read so the result carries
             // database units. This also changes what the open grid shows.
-            this.model.ConvertUnit(1);//Data base values are always Metric so change to metric
+            this.model.ConvertUnit(LowFinTubes.UnitInDB);//Data base values are always Metric so change to metric
             return new SearchLowFinTubesResult(this.SelectedGridRow.Row);
         }
 
