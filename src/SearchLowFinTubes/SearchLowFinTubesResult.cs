@@ -15,18 +15,17 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchLowFinTubes
         /// </summary>
         public SearchLowFinTubesResult(DataRow inRow)
         {
-            string str = string.Empty;
+            string columnName = string.Empty;
             foreach (DataColumn col in inRow.Table.Columns)
             {
                 // Cells that print as empty (DBNull or an empty string) are skipped, leaving the
                 // property at its default: 0 for numbers, null for strings.
                 if (inRow.ItemArray[col.Ordinal].ToString() != string.Empty)
                 {
-                    str = col.ColumnName;
-                    int i = col.Ordinal;
+                    columnName = col.ColumnName;
 
                     //Check for null values in the columns in the data base
-                    switch (str)
+                    switch (columnName)
                     {
                         // The casts are unboxing casts, so the column's stored type must match
                         // exactly; an int in a double column or the reverse throws
@@ -82,7 +81,7 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchLowFinTubes
                         case "AoAi":
                             this.AoAi = (double)inRow.ItemArray[col.Ordinal];
                             break;
-                    }//switch (str)
+                    }//switch (columnName)
                 }
             }
         }
