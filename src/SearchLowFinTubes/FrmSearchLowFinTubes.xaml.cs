@@ -25,15 +25,14 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchLowFinTubes
             // unit it had before.
             if (mainGrid != null && mainGrid.Columns != null && mainGrid.Columns.Count > 0 && mainGrid.Columns[0] != null)
             {
-                System.Windows.Controls.DataGridLength dLength = mainGrid.Columns[0].Width;
-                mainGrid.Columns[0].Width = dLength.Value + 1;
+                mainGrid.Columns[0].Width = mainGrid.Columns[0].Width.Value + 1;
             }
         }
 
         /// <summary>
         /// Runs for every loaded row and keeps the row header column at zero width.
         /// </summary>
-        private void mainGrid_rowLoading(object sender, System.Windows.Controls.DataGridRowEventArgs e)
+        private void mainGrid_rowLoading(object sender, DataGridRowEventArgs e)
         {
             mainGrid.RowHeaderWidth = 0;            
         }
