@@ -107,13 +107,13 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchEnhancements
 
             var idIndex = shellTable.Columns.IndexOf(DataColumnId);
             var nameIndex = shellTable.Columns.IndexOf("Name");
-            var IDenficationIndex = shellTable.Columns.IndexOf("Identification");
+            var identificationIndex = shellTable.Columns.IndexOf("Identification");
             for (var k = 0; k < shellTable.Rows.Count; k++)
             {
                 int result;
                 _allShellEnhancements.Add(new EnhancementItem
                 {
-                    Id = shellTable.Rows[k][IDenficationIndex].ToString(),
+                    Id = shellTable.Rows[k][identificationIndex].ToString(),
                     Name = shellTable.Rows[k][nameIndex].ToString(),
                     InternalId = int.TryParse(shellTable.Rows[k][idIndex].ToString(), out result) ? result : 0
                 });
@@ -236,9 +236,9 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchEnhancements
                     {
                         result[k] = new EnhancementDataItem
                         {
-                            Co = tubeTable.Rows[k][2].ToString(),
-                            F = tubeTable.Rows[k][3].ToString(),
-                            Re = tubeTable.Rows[k][1].ToString()
+                            Co = tubeTable.Rows[k][DataRowCo].ToString(),
+                            F = tubeTable.Rows[k][DataRowF].ToString(),
+                            Re = tubeTable.Rows[k][DataRowRe].ToString()
                         };
                     }
                     break;
@@ -249,9 +249,9 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchEnhancements
                     {
                         result[k] = new EnhancementDataItem
                         {
-                            Co = shellTable.Rows[k][2].ToString(),
-                            F = shellTable.Rows[k][3].ToString(),
-                            Re = shellTable.Rows[k][1].ToString()
+                            Co = shellTable.Rows[k][DataRowCo].ToString(),
+                            F = shellTable.Rows[k][DataRowF].ToString(),
+                            Re = shellTable.Rows[k][DataRowRe].ToString()
                         };
                     }
                     break;
@@ -302,18 +302,18 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchEnhancements
                     break;
                 }
                 var row = dataTable.NewRow();
-                row[0] = internalId;
+                row[DataRowID] = internalId;
                 if (yValue.HasValue)
                 {
-                    row[2] = yValue.Value.ToString();
+                    row[DataRowCo] = yValue.Value.ToString();
                 }
                 if (xValue.HasValue)
                 {
-                    row[1] = xValue.Value.ToString();
+                    row[DataRowRe] = xValue.Value.ToString();
                 }
                 if (fValue.HasValue)
                 {
-                    row[3] = fValue.Value.ToString();
+                    row[DataRowF] = fValue.Value.ToString();
                 }
 
                 dataTable.Rows.Add(row);
@@ -335,18 +335,18 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchEnhancements
                     break;
                 }
                 var row = dataTable.NewRow();
-                row[0] = internalId;
+                row[DataRowID] = internalId;
                 if (yValue.HasValue)
                 {
-                    row[2] = yValue.Value.ToString();
+                    row[DataRowCo] = yValue.Value.ToString();
                 }
                 if (xValue.HasValue)
                 {
-                    row[1] = xValue.Value.ToString();
+                    row[DataRowRe] = xValue.Value.ToString();
                 }
                 if (fValue.HasValue)
                 {
-                    row[3] = fValue.Value.ToString();
+                    row[DataRowF] = fValue.Value.ToString();
                 }
 
                 dataTable.Rows.Add(row);
@@ -355,15 +355,15 @@ namespace BelneLia.EDR.Components.UtilityForms.SearchEnhancements
             return dataTable;
         }
 
-        private double? GetDoubleValue(object obj)
+        private double? GetDoubleValue(object value)
         {
-            if (obj == null)
+            if (value == null)
             {
                 return null;
             }
 
             double result;
-            return double.TryParse(obj.ToString(), out result) ? (double?)result : null;
+            return double.TryParse(value.ToString(), out result) ? (double?)result : null;
         }
 
         private void UpdateData(ExchangerSide side, int internalId)
